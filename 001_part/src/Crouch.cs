@@ -1,0 +1,147 @@
+using UnityEngine;
+[System.Serializable]
+public class Crouch : MonoBehaviour
+{
+	public Transform crouchBone;
+	public float crouchHeight;
+	public float proneHeight;
+	public float proneDis;
+	public Transform cam;
+	public bool btnDown;
+	public bool btn2Down;
+	public bool owned;
+	public CharacterController charCont;
+	public UnityStandardAssets.Characters.FirstPerson.FirstPersonController charContScript;
+	private float camStartY;
+	private float camStartX;
+	public bool crouchButton;
+	public bool proneButton;
+	public void  Start (){
+		camStartY = cam.localPosition.y;
+		camStartX = cam.localPosition.x;
+		charCont = GetComponent<CharacterController>();
+		charContScript = charCont.GetComponent<UnityStandardAssets.Characters.FirstPerson.FirstPersonController>();
+	}
+	public void  Update (){
+		if(!charContScript.haltInput)
+		GetControls();
+		if(btnDown)
+		{
+			Vector3 v3;
+			v3 = cam.localPosition;
+			v3.y = camStartY + crouchHeight;
+			cam.localPosition = v3;
+			charCont.height = 1.4f;
+			charCont.center = new Vector3(0,-0.6f,-0.28f);
+		}
+		else if(btn2Down == true)
+		{
+			Vector3 v3;
+			v3 = cam.localPosition;
+			v3.y = camStartY + proneHeight;
+			cam.localPosition = v3;
+			Vector3 v3b;
+			v3b = cam.localPosition;
+			v3b.z = camStartX + proneDis;
+			cam.localPosition = v3b;
+			charCont.height = 1f;
+			charCont.center = Vector3.Lerp(charCont.center,new Vector3(0,-0.8f,0.9f),Time.deltaTime*15);
+		}
+		else if(btnDown == false && btn2Down == false)
+		{
+			RaycastHit hit;
+			hit = new RaycastHit();
+			int mask;
+			mask = 1 << 27 | 1 << 29;
+			if(charCont.height == 1f)
+			{
+				mask = ~ mask;
+				if(Physics.SphereCast(transform.position,0.3f,Vector3.up,out hit,1000,mask))
+				{
+					//checking all three heights, finding the one that fits
+					if(hit.distance > 1.8f)
+					{
+						charCont.height = 2.8f;
+						charCont.center = new Vector3(0,0.1f,-0.28f);
+					}
+					else
+					{
+						Vector3 v3;
+						v3 = cam.localPosition;
+						v3.y = camStartY + proneHeight;
+						cam.localPosition = v3;
+						Vector3 v3b;
+						v3b = cam.localPosition;
+						v3b.z = camStartX + proneDis;
+						cam.localPosition = v3b;
+					}
+				}
+			}
+			if(charCont.height == 1.4f)
+			{
+				mask = ~mask;
+				if(Physics.SphereCast(transform.position,0.3f,Vector3.up,out hit,1000,mask))
+				{
+					//checking all three heights, finding the one that fits
+					if(hit.distance > 1.4f)
+					{
+						charCont.height = 2.8f;
+						charCont.center = new Vector3(0,0.1f,-0.28f);
+					}
+					else
+					{
+						Vector3 v3;
+						v3 = cam.localPosition;
+						v3.y = camStartY + crouchHeight;
+						cam.localPosition = v3;
+					}
+				}
+			}
+		}
+	}
+	public void  LateUpdate (){
+		if(btnDown)
+		{
+			float a;
+			a = crouchHeight;
+			Vector3 v3;
+			v3 = crouchBone.localPosition;
+			v3.z = a;
+			crouchBone.localPosition = v3;
+		}
+	}
+	public void  GetControls (){
+		if(owned)
+		{
+			btnDown = crouchButton;
+			btn2Down = proneButton;
+		}
+	}
+	public void  SetOwned (){
+		owned = true;
+	}
+	public void  OnPhotonSerializeView ( PhotonStream stream , PhotonMessageInfo info  ){
+		//send animation intel to all clients
+		bool  crouchButtonHere;
+		bool  proneButtonHere;
+		crouchButtonHere = false;
+		proneButtonHere = false;
+		GetControls();
+		if(stream.isWriting)
+		{
+			crouchButtonHere = btnDown;
+			proneButtonHere = btn2Down;
+			stream.Serialize(ref crouchButtonHere);
+			stream.Serialize(ref proneButtonHere);
+		}
+		else
+		{
+			bool  useButtonHere;
+			bool  runButtonHere;
+			useButtonHere = (bool)(stream.ReceiveNext());
+			runButtonHere = (bool)(stream.ReceiveNext());
+			btnDown = useButtonHere;
+			btn2Down = runButtonHere;
+		}
+	}
+}

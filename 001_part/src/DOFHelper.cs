@@ -1,0 +1,23 @@
+using UnityEngine;
+[System.Serializable]
+public class DOFHelper : MonoBehaviour
+{
+	public Vector3 posTarget;
+	private Camera cam;
+	public void  Start (){
+	}
+	public void  LateUpdate (){
+		RaycastHit hit;
+		hit = new RaycastHit();
+		cam = Camera.main;
+		if(cam)
+		{
+			Vector3 n;
+			n = transform.TransformDirection(cam.transform.forward);
+			if(Physics.Raycast(cam.transform.position,n,out hit,1000,1<<0 | 1 << 10 | 1 << 11 | 1 << 18 | 1 << 20 | 1 << 24 | 1 << 26))
+			posTarget = hit.point;
+		}
+		if(posTarget != null)
+		transform.position = Vector3.Lerp(transform.position,posTarget,2*Time.deltaTime);
+	}
+}

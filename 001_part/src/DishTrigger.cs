@@ -1,0 +1,60 @@
+using UnityEngine;
+
+[System.Serializable]
+public class DishTrigger : MonoBehaviour {
+	public GameObject triggerHolder;
+	public int layerNum = 18;
+	public int layerNum2;
+
+	void  Start (){
+		
+	}
+	
+	void  OnTriggerEnter ( Collider other   ){
+		if(GameObject.Find("NetworkManager").GetComponent<PhotonNetworkManager>().curGameMode == 3){
+
+			// null means the object has no holdable, and empty means it was never held. These are
+			// handled separately.
+			string hold  = null ;
+			if(other.GetComponent<iHoldables>())
+				hold = other.gameObject.GetComponent<iHoldables>().lastHolder;
+			
+			if(hold != null){
+				if(hold != string.Empty){
+					// Score is added only on the client owning the holder's view; the dish is
+					// counted on every client.
+					if(GameObject.Find(hold).GetComponent<PhotonView>().owner.ID == PhotonNetwork.player.ID)
+						if(other.gameObject.layer == layerNum || other.gameObject.layer == layerNum2)
+							GameObject.Find(hold).GetComponent<DadPowerUps>().ChangeScore(1);
+					if(other.gameObject.layer == layerNum || other.gameObject.layer == layerNum2){
+						triggerHolder.SendMessage("AddDish",hold);
+						other.gameObject.GetComponent<iHoldables>().SetChoreDoer(hold);
+					}
+				}
+			}else{
+				if(other.gameObject.layer == layerNum || other.gameObject.layer == layerNum2){
+					triggerHolder.SendMessage("AddDish",string.Empty);
+				}
+			}
+			
+		}
+	}
+	
+	void  OnTriggerExit ( Collider other   ){
+
+		if(GameObject.Find("NetworkManager").GetComponent<PhotonNetworkManager>().curGameMode == 3){
+			// Assumes every object leaving this trigger in mode 3 has an iHoldables.
+			var dC = other.gameObject.GetComponent<iHoldables>().choreDoer;
+			if(other.gameObject.layer == layerNum || other.gameObject.layer == layerNum2)
+				triggerHolder.SendMessage("SubtractDish");
+			// Leaving the area takes the point back from the player recorded by SetChoreDoer.
+			if(dC != string.Empty)
+				if(GameObject.Find(dC).GetComponent<PhotonView>().owner.ID == PhotonNetwork.player.ID)
+					if(other.gameObject.layer == layerNum || other.gameObject.layer == layerNum2)
+						GameObject.Find(dC).GetComponent<DadPowerUps>().ChangeScore(-1);
+		}else{
+			if(other.gameObject.layer == layerNum || other.gameObject.layer == layerNum2)
+				triggerHolder.SendMessage("SubtractDish");
+		}
+	}
+}
