@@ -382,4 +382,18 @@ public class BabyStats : MonoBehaviour
 	public void  PoisonBabyRPC (){
 		sickness += 0.0333333f;
 	}
+	public void  Restrain (){
+		controlScript.haltInput = true;
+	}
+	public void  Unrestrain ( Vector3 dropPosition  ){
+		transform.position = dropPosition;
+		controlScript.haltInput = false;
+	}
+	public IEnumerator EndGameFlyUp (){
+		for(float timer = 0; timer < 5; timer += Time.deltaTime)
+		{
+			transform.position += Vector3.up * Time.deltaTime;
+			yield return null;
+		}
+	}
 }

@@ -25,7 +25,7 @@ public class BreakingDad : MonoBehaviour
 				bigAction.SendMessage("ActionDone","Chore Completed");
 				smallAction.SendMessage("ActionDone","Power up earned: " + "Breaking Dad");
 				smallerAction.SendMessage("ActionDone","You can now eat all dangerous objects");
-				bigAction.SendMessage("PlaySound",0);
+				bigAction.SendMessage("PlaySound",(object)0);
 				GameObject[] eatables;
 				eatables = GameObject.FindGameObjectsWithTag("Eat");
 				for(int i=0; i<eatables.Length; i++)

@@ -35,7 +35,7 @@ public class Cabinet4 : MonoBehaviour {
 	public bool permaLocked;
 
 
-	public Cabinet2 dependentC;
+	public Cabinet4 dependentC;
 
 
 
@@ -220,7 +220,7 @@ public class Cabinet4 : MonoBehaviour {
 		}
 	}
 
-	void  PermaLockCabinet (){
+	public void  PermaLockCabinet (){
 		if(PhotonNetwork.connected){
 			// The close is sent before the perma lock, because RPCInteract does nothing once
 			// permaLocked is set.

@@ -22,7 +22,7 @@ public class CookingChore : MonoBehaviour {
 			if(!choreStarted){
 				bigAction.SendMessage("ActionDone","Chore Started");
 				smallAction.SendMessage("ActionDone","Cooking for Baby!");
-				bigAction.SendMessage("PlaySound",0);
+				bigAction.SendMessage("PlaySound",(object)0);
 				choreStarted = true;
 			}
 		}
@@ -36,7 +36,7 @@ public class CookingChore : MonoBehaviour {
 				if(chorePerson.GetComponent<PhotonView>().owner.ID == PhotonNetwork.player.ID)
 					chorePerson.SendMessage("RandomPowerUp");
 				bigAction.SendMessage("ActionDone","Chore Completed");
-				bigAction.SendMessage("PlaySound",0);
+				bigAction.SendMessage("PlaySound",(object)0);
 				GameObject.Find("NetworkManager").GetComponent<PhotonNetworkManager>().playerObj.SendMessage("MasterCook");
 				choreCompleted = true;
 			}

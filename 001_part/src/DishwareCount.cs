@@ -33,7 +33,7 @@ public class DishwareCount : MonoBehaviour {
 			if(netManager.isDad){
 				bigAction.SendMessage("ActionDone","Chore Started");
 				smallAction.SendMessage("ActionDone",smallActionMessage);
-				bigAction.SendMessage("PlaySound",0);
+				bigAction.SendMessage("PlaySound",(object)0);
 				choreStarted = true;
 			}
 		}
@@ -59,6 +59,7 @@ public class DishwareCount : MonoBehaviour {
 		if(curDishCount >= totalDishes){
 			if(!isDone){
 				isDone = true;
+				if(isChore) gSC.SendMessage("ToggleChore", choreNumber);
 				if(netManager.isDad){
 					if(GameObject.Find("NetworkManager").GetComponent<PhotonNetworkManager>().curGameMode == 3){
 						// In mode 3 the doer name must match a live object; an empty name from
@@ -71,7 +72,7 @@ public class DishwareCount : MonoBehaviour {
 					}else{
 						bigAction.SendMessage("ActionDone","Chore Completed");
 						netManager.playerObj.SendMessage("RandomPowerUp");
-						bigAction.SendMessage("PlaySound",0);
+						bigAction.SendMessage("PlaySound",(object)0);
 					}
 				}
 

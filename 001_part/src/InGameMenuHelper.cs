@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityStandardAssets.CrossPlatformInput;
 using UnityStandardAssets.Characters.FirstPerson;
 
 public class InGameMenuHelper : MonoBehaviour
@@ -46,7 +45,7 @@ public class InGameMenuHelper : MonoBehaviour
                 if (menuOn)
                 {
                     if(allowMenuControl)
-                        inGameMenu.SendMessage("ChangeToMenu", 0);
+                        inGameMenu.SendMessage("ChangeToMenu", (object)0);
                     fpsCont.haltInput = true;
                 }
                 else

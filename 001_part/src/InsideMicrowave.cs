@@ -54,7 +54,7 @@ public class InsideMicrowave : MonoBehaviour {
 							if(input.name.Substring(0,4) == "Pill"){ 
 								bigAction.SendMessage("ActionDone", "Chore Started"); 
 								smallAction.SendMessage("ActionDone", "Nuke that pill!"); 
-								bigAction.SendMessage ("PlaySound", 0); 
+								bigAction.SendMessage ("PlaySound", (object)0); 
 								choreStarted = true; 
 							}
 						}
@@ -75,7 +75,7 @@ public class InsideMicrowave : MonoBehaviour {
 					if(input.name.Substring(0,4) == "Pill"){ 
 						bigAction.SendMessage("ActionDone", "Chore Started"); 
 						smallAction.SendMessage("ActionDone", "Nuke that pill!"); 
-						bigAction.SendMessage ("PlaySound", 0);
+						bigAction.SendMessage ("PlaySound", (object)0);
 						choreStarted = true; 
 					}
 				}

@@ -434,7 +434,7 @@ public class PhotonNetworkManager : MonoBehaviour
 		player1Input.dadAnim = p1Obj.transform.GetChild ( 1 ).GetComponent<DadAnimator>(  );
 		player1Input.igmh = p1Obj.transform.GetChild ( 0 ).GetComponent<InGameMenuHelper>(  );
 		player1Input.useKeyboardOnly = PlayerPrefs.GetInt ( "P1UseKeyboard" , 0 ) == 1;
-		p1Obj.transform.GetChild ( 0 ).SendMessage ( "UseSplitScreen" , 0 );
+		p1Obj.transform.GetChild ( 0 ).SendMessage ( "UseSplitScreen" , (object)0 );
 		player1UI.SetActive ( true );
 		player1UI.SendMessage ( "UseSplitUI" );
 		player1UI.SendMessage ( "UpdateCanvas" , p1Obj.transform.GetChild ( 0 ).GetComponent<Camera>(  ) );
@@ -508,7 +508,7 @@ public class PhotonNetworkManager : MonoBehaviour
 		player1Input.deathCam = p1Obj.transform.GetChild ( 2 ).GetComponent<DeathCam>(  );
 		player1Input.igmh = p1Obj.transform.GetChild ( 0 ).GetComponent<InGameMenuHelper>(  );
 		player1Input.useKeyboardOnly = PlayerPrefs.GetInt ( "P1UseKeyboard" , 0 ) == 1;
-		p1Obj.transform.GetChild ( 0 ).SendMessage ( "UseSplitScreen" , 0 );
+		p1Obj.transform.GetChild ( 0 ).SendMessage ( "UseSplitScreen" , (object)0 );
 		player1UI.SetActive ( true );
 		player1UI.SendMessage ( "UseSplitUI" );
 		player1UI.SendMessage ( "UpdateCanvas" , p1Obj.transform.GetChild ( 0 ).GetComponent<Camera>(  ) );

@@ -43,7 +43,7 @@ public class PoolChore : MonoBehaviour {
 		if (!choreStarted && netManager.isDad) {
 			bigAction.SendMessage("ActionDone", "Chore Started");
 			smallAction.SendMessage("ActionDone", smallActionMessage);
-			bigAction.SendMessage("PlaySound",0);
+			bigAction.SendMessage("PlaySound",(object)0);
 			choreStarted = true;
 		}
 		curPoolObjCount--;
@@ -64,12 +64,13 @@ public class PoolChore : MonoBehaviour {
 		if (curPoolObjCount <= 0 && !isDone)
 		{
 			isDone = true;
+			if (isChore) gSC.SendMessage("ToggleChore", choreNumber);
 			
 			if (netManager.isDad){
 				if (GameObject.Find("NetworkManager").GetComponent<PhotonNetworkManager>().curGameMode == 3)
 				{
 					bigAction.SendMessage("ActionDone", "Chore Completed");
-					bigAction.SendMessage("PlaySound",0);
+					bigAction.SendMessage("PlaySound",(object)0);
 					GameObject choreDoerObj = GameObject.Find(choreDoer);
 					// In mode 3 the reward goes only to the client that owns the doer; other modes
 					// reward the local player object.
@@ -80,7 +81,7 @@ public class PoolChore : MonoBehaviour {
 				{
 					bigAction.SendMessage("ActionDone", "Chore Completed");
 					netManager.playerObj.SendMessage("RandomPowerUp");
-					bigAction.SendMessage("PlaySound",0);
+					bigAction.SendMessage("PlaySound",(object)0);
 				}
 			}
 			// Removing the trigger stops any further count changes after completion.

@@ -23,7 +23,7 @@ public class PoolTrigger : MonoBehaviour {
 			triggerHolder.SendMessage("AddDish");
 			// Whoever last got credit for this object loses a point when it returns, but only on
 			// their own client.
-			string holder = other.gameObject.GetComponent<eg>().choreDoer;
+			string holder = other.gameObject.GetComponent<iHoldables>().choreDoer;
 			if (holder != string.Empty && GameObject.Find(holder).GetComponent<PhotonView>().owner.ID == PhotonNetwork.player.ID)
 				GameObject.Find(holder).GetComponent<DadPowerUps>().ChangeScore(-1);
 		}
@@ -35,9 +35,9 @@ public class PoolTrigger : MonoBehaviour {
 		Debug.Log("exit");
 		if (poolObjs.Contains(other.gameObject))
 		{
-			string oldHolder = other.gameObject.GetComponent<eg>().lastHolder;
+			string oldHolder = other.gameObject.GetComponent<iHoldables>().lastHolder;
 			GameObject newOwner = null;
-			if (other.gameObject.GetComponent<eg>().holding == string.Empty)
+			if (other.gameObject.GetComponent<iHoldables>().holding == string.Empty)
 			{
 				// If no one holds the object and the skimmer is parented under a player, credit
 				// goes to that root player.
@@ -47,7 +47,7 @@ public class PoolTrigger : MonoBehaviour {
 					newOwner = GameObject.Find(oldHolder);
 					if (newOwner.GetComponent<PhotonView>().owner.ID == PhotonNetwork.player.ID)
 						GameObject.Find(GameObject.Find("Pool Skimmer00365").transform.root.gameObject.name).GetComponent<DadPowerUps>().ChangeScore(1);
-					other.gameObject.GetComponent<eg>().SetChoreDoer(oldHolder);
+					other.gameObject.GetComponent<iHoldables>().SetChoreDoer(oldHolder);
 					triggerHolder.SendMessage("SubtractDish", oldHolder);
 				}
 			}
@@ -56,7 +56,7 @@ public class PoolTrigger : MonoBehaviour {
 				newOwner = GameObject.Find(oldHolder);
 				if (newOwner.GetComponent<PhotonView>().owner.ID == PhotonNetwork.player.ID)
 					newOwner.GetComponent<DadPowerUps>().ChangeScore(1);
-				other.gameObject.GetComponent<eg>().SetChoreDoer(oldHolder);
+				other.gameObject.GetComponent<iHoldables>().SetChoreDoer(oldHolder);
 				triggerHolder.SendMessage("SubtractDish", oldHolder);
 			}
 		}

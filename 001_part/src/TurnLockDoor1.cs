@@ -5,7 +5,7 @@ public class TurnLockDoor1 : MonoBehaviour
 {
     private PhotonView netView;
     private PhotonView door;
-    private Door2 doorScript;
+    private Door doorScript;
     private Quaternion startRot;
     private Quaternion targRot;
 
@@ -13,8 +13,8 @@ public class TurnLockDoor1 : MonoBehaviour
     {
         netView = GetComponent<PhotonView>();
         door = transform.parent.parent.GetComponent<PhotonView>();
-        // Expects the door two levels up the hierarchy, with both a PhotonView and Door2.
-        doorScript = transform.parent.parent.GetComponent<Door2>();
+        // Expects the door two levels up the hierarchy, with both a PhotonView and Door.
+        doorScript = transform.parent.parent.GetComponent<Door>();
         startRot = transform.rotation;
         targRot = startRot * Quaternion.Euler(0, 0, 90);
     }

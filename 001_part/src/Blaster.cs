@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class Blaster : MonoBehaviour
+{
+	public bool held;
+}

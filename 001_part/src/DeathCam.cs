@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class DeathCam : MonoBehaviour
+{
+	public bool spectateMode;
+}

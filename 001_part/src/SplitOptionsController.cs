@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class SplitOptionsController : MonoBehaviour
+{
+	public GameObject p1;
+	public GameObject p2;
+}
