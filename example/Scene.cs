@@ -83,7 +83,7 @@ public class Scene
         net.gameStateController = gscObj;
         net.chatBox = chat;
         net.hgCountdown = countdown;
-        net.rematcher = Host.Prefab("Rematcher");
+        net.rematcher = P("Rematcher");
         net.fader = Fader("Fader", true);
         net.player1fader = Fader("Player1Fader", false);
         net.player2fader = Fader("Player2Fader", false);
@@ -112,6 +112,8 @@ public class Scene
         net.hungryGamesObj = Go("HungryGamesArena", null, 0, 0, 0, false);
         Spawners(net);
         Players();
+        foreach (var p in prefabs.Values) Host.AddPrefab(p);
+        prefabs.Clear();
         return s;
     }
 
@@ -234,7 +236,7 @@ public class Scene
         var hg = Go("HGItemSpawner").AddComponent<HungryGamesItemSpawner>();
         hg.weapons = new[] { Weapon("Grenade"), Weapon("sword of light"), Weapon("Laser Light"), Weapon("Fire Extinguisher"), Weapon("Blaster"), Weapon("Taser") };
         hg.traps = new[] { Trap("LaserTrap"), Trap("StunTrap"), Trap("SlipperyFloor") };
-        hg.pickups = new[] { Host.Prefab("Bottle"), Host.Prefab("Pacifier"), Host.Prefab("Floaty") };
+        hg.pickups = new[] { P("Bottle"), P("Pacifier"), P("Floaty") };
         hg.weaponsPos = new[] { Go("W1", null, -10, 1, -10), Go("W2", null, 10, 1, -10) };
         hg.trapsPos = new[] { Go("T1", null, -10, 0, 10), Go("T2", null, 10, 0, 10) };
         hg.pickupsPos = new[] { Go("P1", null, -12, 1, 0), Go("P2", null, 12, 1, 0) };
@@ -279,8 +281,8 @@ public class Scene
         stats.controlScript = baby.GetComponent<FirstPersonController>();
         stats.babyModel = stats.headBone = model;
         stats.fireStuff = Go("Fire", baby.transform, 0, 0, 0, false);
-        stats.sizzleSound = Host.Prefab("Sound");
-        stats.smokeEffect = Host.Prefab("Smoke");
+        stats.sizzleSound = P("Sound");
+        stats.smokeEffect = P("Smoke");
         stats.yellSound = baby.GetComponent<AudioSource>();
         stats.sicknessFactor = 1;
         stats.healthyColor = stats.startColor = Color.white;
@@ -330,12 +332,10 @@ public class Scene
         return g;
     }
 
-    static GameObject Prefab(string name)
-    {
-        var g = new GameObject(name);
-        Host.AddPrefab(g);
-        return g;
-    }
+    // Prefabs are built in the scene, then handed to the host as assets.
+    static readonly Dictionary<string, GameObject> prefabs = new Dictionary<string, GameObject>();
+    static GameObject Prefab(string name) => prefabs[name] = new GameObject(name);
+    static GameObject P(string name) => prefabs[name];
 
     static Text Label(string name) => Go(name).AddComponent<Text>();
 
@@ -430,7 +430,7 @@ public class Scene
                 gr.rb = g.GetComponent<Rigidbody>();
                 gr.mainCollider = l.mainCol as BoxCollider;
                 gr.poisonCol = Box(g, 3, true);
-                gr.explosiveEffect = Host.Prefab("Smoke");
+                gr.explosiveEffect = P("Smoke");
                 break;
             case "sword of light": case "hammer": l.swinger = g.AddComponent<Swinger>(); break;
             case "Water Gun":
@@ -484,7 +484,7 @@ public class Scene
         {
             Go("End1", g.transform, 0, 0, -3);
             Go("End2", g.transform, 0, 0, 3);
-            g.AddComponent<SlipperyFloor>().explosion = Host.Prefab("Smoke");
+            g.AddComponent<SlipperyFloor>().explosion = P("Smoke");
         }
         return g;
     }
