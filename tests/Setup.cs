@@ -1,4 +1,5 @@
 using StandIns;
+using UnityEngine;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -8,4 +9,22 @@ public abstract class SceneTest
 {
     protected readonly Scene s = Scene.Build();
     protected SceneTest() { Host.Step(); }
+
+    // Offline split screen, as the menu starts it: player 1 the dad, player 2 the baby.
+    protected (GameObject dad, GameObject baby) Offline()
+    {
+        s.net.PhotonOfflineMode();
+        s.net.CreateOfflineGame();
+        Host.Step();
+        return (s.net.player1Input.myPlayer.gameObject, s.net.player2Input.myPlayer.gameObject);
+    }
+
+    // Connected to the game server and in a room of the given mode, as its master client.
+    protected void Online(int mode)
+    {
+        s.net.curGameMode = mode;
+        s.net.ConnectToPhoton();
+        Host.Step();
+        PhotonNetwork.CreateRoom("Room", new RoomOptions { maxPlayers = 4 }, null);
+    }
 }

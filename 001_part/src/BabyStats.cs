@@ -119,7 +119,7 @@ public class BabyStats : MonoBehaviour
 				babyRend.material.SetColor("_Color",Color.Lerp(healthyColor,drownColor,drownness/100));
 				if(healthObj)
 				{
-					healthObj.color = Color.Lerp(healthyCol,dyingCol,Mathf.Abs(heat)/100);
+					healthObj.color = Color.Lerp(healthyCol,dyingCol,drownness/100);
 					healthObj.fillAmount = 1-drownness/100;
 				}
 				bloomEffect.bloomIntensity = Mathf.Clamp(0.25f-(drownness/100)*25,-2,0.25f);

@@ -110,9 +110,7 @@ public class Cabinet4 : MonoBehaviour {
 		if(!permaLocked){
 			state = !state;
 			if(state){
-				// This side check reads input.y, while Interact checks loc.x against the same 0.15
-				// threshold.
-				if(!locked || input.y > 0.15){
+				if(!locked || input.x > 0.15){
 					if(cabOpen){
 						Instantiate(cabOpen, transform.position, transform.rotation);
 					}

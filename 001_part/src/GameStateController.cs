@@ -68,9 +68,8 @@ public class GameStateController : MonoBehaviour
                 }
                 achievementManager.AddToAchievement(6, 1);
                 var babyStat = GameObject.Find("BabyCam").transform.parent.gameObject.GetComponent<BabyStats>();
-                // Achievement 7 needs all three baby stats low; sickness may equal 10, the other
-                // two must stay strictly below it.
-                if (babyStat.sickness <= 10f && babyStat.drownness < 10f && babyStat.heat < 10f)
+                // Achievement 7 needs all three baby stats below 10.
+                if (babyStat.sickness < 10f && babyStat.drownness < 10f && babyStat.heat < 10f)
                     achievementManager.AddToAchievement(7, 1);
 
                 // Offline is split-screen: both cameras are found by name rather than through the
@@ -205,7 +204,7 @@ public class GameStateController : MonoBehaviour
                                     {
                                         for(var x = 0; x < babyObjs.Count; x++)
                                         {
-                                            babyObjs[i].transform.GetChild(0).SendMessage("DeactivateWinCam");
+                                            babyObjs[x].transform.GetChild(0).SendMessage("DeactivateWinCam");
                                             babyObjs[x].transform.GetChild(0).SendMessage("TurnOffPlayer");
                                         }
 

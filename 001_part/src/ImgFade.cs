@@ -40,7 +40,7 @@ public class ImgFade : MonoBehaviour
 
         if(fadingOut)
         {
-            while (timer < fadeTime && fadingOut)
+            while (timer < 1 && fadingOut)
             {
                 imgComp.color = new Color(imgComp.color.r, imgComp.color.g, imgComp.color.b, timer);
                 timer += Time.deltaTime/fadeTime;
@@ -61,9 +61,7 @@ public class ImgFade : MonoBehaviour
         }
         else
         {
-            // Starting at fadeTime instead of 1 holds the image opaque for longer when fadeTime is
-            // above 1.
-            timer = fadeTime;
+            timer = 1;
             while (timer >= 0 && !fadingOut)
             {
                 imgComp.color = new Color(imgComp.color.r, imgComp.color.g, imgComp.color.b, timer);
