@@ -81,9 +81,8 @@ namespace UnityEngine
         {
             buttons.UnionWith(pressed);
             downs = new HashSet<string>(buttons.Except(previous));
-            previous = new HashSet<string>(buttons);
         }
-        internal static void EndFrame() { buttons.ExceptWith(pressed); pressed.Clear(); }
+        internal static void EndFrame() { buttons.ExceptWith(pressed); pressed.Clear(); previous = new HashSet<string>(buttons); }
     }
 
     public static class LayerMask
