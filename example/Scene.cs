@@ -71,8 +71,9 @@ public class Scene
         net.aud = netObj.GetComponent<AudioSource>();
         net.version = "1.0";
         net.dadNames = new[] { "Dad Bod", "Big Papa", "Pops" };
-        net.gameModes = new[] { Go("Family Gathering"), Go("The Hungry Games"), Go("The Great Dadlympics") };
-        net.priGameModes = new[] { Go("Private Family Gathering"), Go("Private Hungry Games"), Go("Private Dadlympics") };
+        // Modes 0-3 as the scripts number them: dad against baby, Family Gathering, Hungry Games, Dadlympics.
+        net.gameModes = new[] { Go("Dad vs Baby"), Go("Family Gathering"), Go("The Hungry Games"), Go("The Great Dadlympics") };
+        net.priGameModes = new[] { Go("Private Dad vs Baby"), Go("Private Family Gathering"), Go("Private Hungry Games"), Go("Private Dadlympics") };
         net.gameModeText = Label("GameModeText");
         net.priGameModeText = Label("PriGameModeText");
         net.maxPlayerText = Label("MaxPlayerText");
