@@ -198,12 +198,12 @@ public class Cabinet4 : MonoBehaviour {
 	
 	void  LockCabinet (){
 		if(PhotonNetwork.connected){
-			netView.RPC("RPCLockCabinet",PhotonTargets.All);
 			// Locking an open cabinet also sends a toggle so it closes on every client.
 			if(state){
 				var loc  = transform.InverseTransformPoint(Camera.main.transform.position);
 				netView.RPC("RPCInteract",PhotonTargets.All,loc);
 			}
+			netView.RPC("RPCLockCabinet",PhotonTargets.All);
 		}
 	}
 
