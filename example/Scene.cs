@@ -121,8 +121,8 @@ public class Scene
     {
         // Doors: a two-way door with its lock knob, a one-way door.
         var door = Door("Door", 0, 2.5f, 3, false);
-        var knob = Go("DoorKnob", Go("DoorHandle", door.transform).transform);
-        knob.AddComponent<TurnLockDoor>();
+        var knob = Go("DoorKnob", Go("DoorHandle", door.transform, 0.4f, 0, -0.55f).transform);
+        Box(knob, 0.1f, false).gameObject.AddComponent<TurnLockDoor>();
         Door("Back Door", 10, 1, 3, true);
 
         // Cabinets: two that depend on each other, and one beside the oven.
