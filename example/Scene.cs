@@ -149,6 +149,8 @@ public class Scene
         meat.AddComponent<MeshRenderer>();
         meat.AddComponent<iHoldables>();
         meat.AddComponent<MakeSick>();
+        meat.AddComponent<Fork>().enabled = false;
+        meat.tag = "Eat";
         var cookable = meat.AddComponent<Cookable>();
         cookable.sizzleSound = sound;
         cookable.cookColor = new Color(0.4f, 0.2f, 0.1f);
@@ -157,11 +159,22 @@ public class Scene
         var rack = Box(Go("Dish Rack", null, -6, 1, 8), 1, true).gameObject;
         var dishes = rack.AddComponent<DishwareCount>();
         dishes.totalDishes = 2;
-        rack.AddComponent<DishTrigger>().triggerHolder = rack;
+        var dishTrigger = rack.AddComponent<DishTrigger>();
+        dishTrigger.triggerHolder = rack;
+        dishTrigger.layerNum2 = 19;
+        for (int i = 0; i < 2; i++)
+        {
+            var plate = Box(Go("Plate" + i, null, -6 - i, 1, 6), 0.2f, false).gameObject;
+            plate.layer = 18 + i;
+            plate.AddComponent<Rigidbody>().isKinematic = true;
+            plate.AddComponent<PhotonView>();
+            plate.AddComponent<iHoldables>();
+        }
         var pool = Box(Go("Pool", null, 0, -1, 20), 4, true).gameObject;
-        var poolChore = pool.AddComponent<PoolChore>();
+        pool.AddComponent<PoolChore>();
         var poolTrigger = pool.AddComponent<PoolTrigger>();
         poolTrigger.triggerHolder = pool;
+        // The leaves count themselves in when the pool's trigger first sees them.
         for (int i = 0; i < 2; i++)
         {
             var leaf = Box(Go("Leaf" + i, null, i, -1, 20), 0.2f, false).gameObject;
@@ -170,7 +183,6 @@ public class Scene
             leaf.AddComponent<iHoldables>();
             poolTrigger.poolObjs.Add(leaf);
         }
-        poolChore.curPoolObjCount = 2;
         var skimmer = Item(Go("Pool Skimmer", null, 3, 1, 18), false);
         skimmer.isSkimmer = skimmer.aimable = true;
         skimmer.GetComponent<PhotonView>().viewID = 365;
@@ -196,6 +208,15 @@ public class Scene
         relay.msg = "Repeat";
         var microwave = Box(Go("Microwave", null, 5, 1, 8), 0.6f, true).gameObject;
         microwave.AddComponent<InsideMicrowave>();
+        for (int i = 0; i < 2; i++)
+        {
+            var food = Box(Go(i == 0 ? "Pill Bottle" : "Popcorn", null, 4.5f + i, 1, 6.5f), 0.1f, false).gameObject;
+            food.AddComponent<Rigidbody>().isKinematic = true;
+            food.AddComponent<PhotonView>();
+            food.AddComponent<iHoldables>();
+            food.AddComponent<Microwavable>();
+            if (i == 0) food.tag = "Eat";
+        }
         var button = Box(Go("Microwave Button", null, 5.5f, 1, 7.6f), 0.1f, false).gameObject;
         button.AddComponent<PhotonView>();
         button.AddComponent<AudioSource>();
