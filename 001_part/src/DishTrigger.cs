@@ -13,8 +13,8 @@ public class DishTrigger : MonoBehaviour {
 	void  OnTriggerEnter ( Collider other   ){
 		if(GameObject.Find("NetworkManager").GetComponent<PhotonNetworkManager>().curGameMode == 3){
 
-			// null means the object has no holdable, and empty means it was never held; neither is
-			// counted in mode 3.
+			// null means the object has no holdable, and empty means it was never held. These are
+			// handled separately.
 			string hold  = null ;
 			if(other.GetComponent<iHoldables>())
 				hold = other.gameObject.GetComponent<iHoldables>().lastHolder;
@@ -31,12 +31,15 @@ public class DishTrigger : MonoBehaviour {
 						other.gameObject.GetComponent<iHoldables>().SetChoreDoer(hold);
 					}
 				}
+			}else{
+				if(other.gameObject.layer == layerNum || other.gameObject.layer == layerNum2){
+					triggerHolder.SendMessage("AddDish",string.Empty);
+				}
 			}
 			
 		}else{
-			if(other.gameObject.layer == layerNum || other.gameObject.layer == layerNum2){
+			if(other.gameObject.layer == layerNum || other.gameObject.layer == layerNum2)
 				triggerHolder.SendMessage("AddDish",string.Empty);
-			}
 		}
 	}
 	
