@@ -208,6 +208,9 @@ public class Scene
         plugScript.toaster = toaster;
         plugScript.prevBone = Go("Cord", null, 6, 1, 8.5f).AddComponent<Rigidbody>();
         Go("Socket", null, 6, 0.3f, 10);
+
+        // A fireplace's flames: they set a gasoline-soaked baby on fire.
+        Box(Go("FireSource", null, -8, 0.5f, -6), 1, true);
     }
 
     static void Spawners(PhotonNetworkManager net)
@@ -293,6 +296,21 @@ public class Scene
         stats.gasolineColor = new Color(1, 0.9f, 0);
         stats.healthyCol = Color.green;
         stats.dyingCol = Color.red;
+
+        // The baby's status texts, set on their own baby; lastCondition -1 so that the first band shows.
+        var status = Go("BabyStatus", baby.transform).AddComponent<BabyStatusText>();
+        Text T(string n) => Go(n, status.transform).AddComponent<Text>();
+        status.baby = baby;
+        status.statusTxt = T("StatusLine");
+        status.healthTxt = T("HealthLine");
+        status.tempTxt = T("TemperatureLine");
+        status.oxyTxt = T("OxygenLine");
+        status.perfect = new[] { "Perfect", "Happy" };
+        status.good = new[] { "Good", "Fine" };
+        status.okay = new[] { "Okay", "Fussy" };
+        status.bad = new[] { "Bad", "Crying" };
+        status.horrible = new[] { "Horrible", "Wailing" };
+        status.lastCondition = -1;
     }
 
     static GameObject Player(string name, string camName, string holdName, float height)
