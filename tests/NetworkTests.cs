@@ -250,6 +250,7 @@ public class NetworkTests : SceneTest
         Host.Step();
         var (a, b) = (s.net.player1Input.myPlayer.transform, s.net.player2Input.myPlayer.transform);
         Assert.StartsWith(p1, a.name);
+        Assert.StartsWith("Dad", s.net.playerObj.name);
         Assert.Equal(keyboard == 1, s.net.player1Input.useKeyboardOnly);
         Assert.Equal(keyboard == 1 ? "1" : "2", s.net.player2Input.joystickNum);
         Assert.Equal(0.5f, a.GetChild(0).GetComponent<Camera>().rect.y);

@@ -443,7 +443,6 @@ public class PhotonNetworkManager : MonoBehaviour
 		isDad = true;
 		GameObject p2Obj = null;
 		p2Obj = PhotonNetwork.Instantiate ( "babyObj" , babySpawnPos.position , babySpawnPos.rotation , 0 );
-		playerObj = p2Obj;
 		p2Obj.transform.GetChild ( 0 ).GetComponent<InGameMenuHelper>(  ).DeactivateMenuControl (  );
 		p1Obj.transform.GetChild ( 0 ).GetComponent<InGameMenuHelper>(  ).otherCam = p2Obj.transform.GetChild ( 0 ).gameObject;
 		player2fader.GetComponent<UnityEngine.UI.Image>(  ).enabled = true;
