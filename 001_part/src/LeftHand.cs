@@ -115,6 +115,10 @@ public class LeftHand : MonoBehaviour
 
     public void Interact(Transform input)
     {
+        // Attachment only happens through the RPC, so nothing is attached while offline. It runs
+        // first: a dad taking a baby's item makes the baby drop it, which clears the flags below.
+        if (PhotonNetwork.connected)
+            netView.RPC("RPCInteract", PhotonTargets.All, input.gameObject.name);
         if (blast)
         { // Checks if the item is a blast weapon, if so checks if it's held if so, checks if it's a dad so it gets tat, else it just sets it to true for the first time. 
             // Names starting with "Dad" can take an item already held, so the tool is marked held
@@ -173,10 +177,6 @@ public class LeftHand : MonoBehaviour
                     restrainy.dadHeld = GameObject.Find(input.name).GetComponent<DadItemTargeting>();
             }
         }
-
-        // Attachment only happens through the RPC, so nothing is attached while offline.
-        if (PhotonNetwork.connected)
-            netView.RPC("RPCInteract", PhotonTargets.All, input.gameObject.name);
     }
 
     [PunRPC]
