@@ -125,6 +125,9 @@ public class Scene
         knob.AddComponent<TurnLockDoor>();
         Door("Back Door", 10, 1, 3, true);
 
+        // The ceiling: a crouching or prone dad stands up only with room below what is above him.
+        Box(Go("Ceiling", null, 0, 3.7f, 4), 1, false).size = new Vector3(30, 0.2f, 28);
+
         // Cabinets: two that depend on each other, and one beside the oven.
         var cab1 = Cabinet("Cabinet", -3, 1, 5, sound);
         var cab2 = Cabinet("Cabinet2", -4, 1, 5, sound);
