@@ -10,9 +10,9 @@ using StandIns;
 [AttributeUsage(AttributeTargets.Method)]
 public class PunRPC : Attribute { }
 
-public enum PhotonTargets { All, Others, MasterClient, AllBuffered, OthersBuffered, AllViaServer, AllBufferedViaServer }
+public enum PhotonTargets { All, MasterClient, OthersBuffered }
 
-public enum LobbyType : byte { Default = 0, SqlLobby = 2, AsyncRandomLobby = 3 }
+public enum LobbyType : byte { Default = 0 }
 
 public class TypedLobby
 {
@@ -57,7 +57,6 @@ public class PhotonStream
     readonly List<object> data;
     int next;
     public bool isWriting { get; }
-    public bool isReading => !isWriting;
     public PhotonStream(bool write, object[] incomingData) { isWriting = write; data = incomingData?.ToList() ?? new List<object>(); }
     public void SendNext(object value) => data.Add(value);
     public object ReceiveNext() => data[next++];
@@ -140,7 +139,6 @@ public static class PhotonNetwork
     {
         if (room != null) LeaveRoom();
         offline = connected = insideLobby = false;
-        Callback("OnDisconnectedFromPhoton");
     }
 
     public static bool JoinLobby(TypedLobby typedLobby)
@@ -166,7 +164,6 @@ public static class PhotonNetwork
         var r = new Room { name = roomName, maxPlayers = options.maxPlayers, open = options.isOpen, visible = options.isVisible, lobbyName = (typedLobby ?? lobby).Name };
         if (!offline) serverRooms.Add(r);
         Enter(r);
-        Callback("OnCreatedRoom");
         Callback("OnJoinedRoom");
         return true;
     }
@@ -211,7 +208,6 @@ public static class PhotonNetwork
         else if (room.masterID == player.ID) room.masterID = room.players[0].ID;
         room = null;
         player = new PhotonPlayer(true, -1);
-        Callback("OnLeftRoom");
         return true;
     }
 
@@ -239,15 +235,13 @@ public static class PhotonNetwork
 
     internal static PhotonPlayer Find(int id) => room?.players.FirstOrDefault(p => p.ID == id) ?? (player.ID == id ? player : null);
 
-    // All, AllBuffered and AllViaServer run here; MasterClient when this client is master; a player
+    // All runs here; MasterClient when this client is master; a player
     // target when it is the local player. Every call is kept in Host.SentRpcs.
     internal static void Rpc(PhotonView view, string method, PhotonTargets? target, PhotonPlayer to, object[] args)
     {
         if (!connected) { Host.Errors.Add($"RPC {method} not sent: the client is not connected."); return; }
         Host.SentRpcs.Add(new SentRpc { view = view, method = method, targets = target, player = to, args = args });
-        bool here = to != null ? to.ID == player.ID
-            : target == PhotonTargets.All || target == PhotonTargets.AllBuffered || target == PhotonTargets.AllViaServer
-              || target == PhotonTargets.AllBufferedViaServer || (target == PhotonTargets.MasterClient && isMasterClient);
+        bool here = to != null ? to.ID == player.ID : target == PhotonTargets.All || (target == PhotonTargets.MasterClient && isMasterClient);
         if (!here) return;
         bool found = false;
         foreach (var m in view.gameObject.GetComponents<MonoBehaviour>())

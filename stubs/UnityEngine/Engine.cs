@@ -11,7 +11,6 @@ namespace UnityEngine
     {
         public static float deltaTime;
         public static float time => (float)Host.time;
-        public static int frameCount => Host.frame;
     }
 
     public static class Random
@@ -20,7 +19,6 @@ namespace UnityEngine
         public static void InitState(int seed) => rng = new System.Random(seed);
         public static int Range(int min, int max) => min >= max ? min : rng.Next(min, max);
         public static float Range(float min, float max) => min + (max - min) * (float)rng.NextDouble();
-        public static float value => (float)rng.NextDouble();
         public static Quaternion rotation
         {
             get
@@ -64,7 +62,6 @@ namespace UnityEngine
         public static void SetInt(string key, int value) => values[key] = value;
         public static string GetString(string key, string defaultValue = "") => values.TryGetValue(key, out var v) && v is string s ? s : defaultValue;
         public static void SetString(string key, string value) => values[key] = value;
-        public static bool HasKey(string key) => values.ContainsKey(key);
     }
 
     public static class Input
@@ -138,7 +135,6 @@ namespace UnityEngine
         public bool loop, isPlaying;
         public void Play() => isPlaying = true;
         public void PlayOneShot(AudioClip oneShot) { clip = oneShot; isPlaying = true; }
-        public void Stop() => isPlaying = false;
     }
 
     public class AudioListener : Behaviour { }

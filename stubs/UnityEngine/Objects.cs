@@ -72,7 +72,6 @@ namespace UnityEngine
         public bool activeSelf => active;
         public bool activeInHierarchy => active && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
         public void SetActive(bool value) { active = value; if (value && Host.inFrame) Host.AwakePending(); }
-        public bool CompareTag(string t) => tag == t;
 
         public Component AddComponent(Type t)
         {
@@ -145,7 +144,6 @@ namespace UnityEngine
             var result = Host.Call(this, Host.Method(GetType(), methodName, 0), null);
             return result is IEnumerator e ? StartCoroutine(e) : null;
         }
-        public void StopAllCoroutines() => Host.coroutines.RemoveAll(c => c.owner == this);
         public static void print(object message) => Debug.Log(message);
     }
 

@@ -43,7 +43,7 @@ namespace UnityEngine
 
     public class Rigidbody : Component
     {
-        public bool isKinematic, useGravity = true;
+        public bool isKinematic;
         public float mass = 1, sleepThreshold = 0.005f;
         public Vector3 velocity;
         public RigidbodyConstraints constraints;
