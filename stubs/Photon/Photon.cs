@@ -25,8 +25,7 @@ public class TypedLobby
 public class PhotonPlayer
 {
     public readonly int ID;
-    public readonly bool isLocal;
-    public PhotonPlayer(bool isLocal, int actorID) { this.isLocal = isLocal; ID = actorID; }
+    public PhotonPlayer(int actorID) { ID = actorID; }
     public override string ToString() => "#" + ID;
 }
 
@@ -93,7 +92,7 @@ public static class PhotonNetwork
 
     public static bool connected { get; private set; }
     public static Room room { get; private set; }
-    public static PhotonPlayer player { get; private set; } = new PhotonPlayer(true, -1);
+    public static PhotonPlayer player { get; private set; } = new PhotonPlayer(-1);
     public static TypedLobby lobby { get; set; } = new TypedLobby();
     public static int sendRate = 20, sendRateOnSerialize = 10;
     public static bool automaticallySyncScene;
@@ -117,7 +116,7 @@ public static class PhotonNetwork
         offline = connecting = connected = insideLobby = automaticallySyncScene = false;
         serverRooms.Clear();
         room = null;
-        player = new PhotonPlayer(true, -1);
+        player = new PhotonPlayer(-1);
         lobby = new TypedLobby();
         sendRate = 20; sendRateOnSerialize = 10; views = 0; sceneViews = 0;
     }
@@ -193,7 +192,7 @@ public static class PhotonNetwork
 
     static void Enter(Room r)
     {
-        player = new PhotonPlayer(true, r.nextActor++);
+        player = new PhotonPlayer(r.nextActor++);
         if (r.players.Count == 0) r.masterID = player.ID;
         r.players.Add(player);
         room = r;
@@ -207,7 +206,7 @@ public static class PhotonNetwork
         if (room.playerCount == 0) serverRooms.Remove(room);
         else if (room.masterID == player.ID) room.masterID = room.players[0].ID;
         room = null;
-        player = new PhotonPlayer(true, -1);
+        player = new PhotonPlayer(-1);
         return true;
     }
 
@@ -258,7 +257,7 @@ public static class PhotonNetwork
     internal static void AddRemoteRoom(string name, int maxPlayers, int playerCount, string lobbyName)
     {
         var r = new Room { name = name, maxPlayers = (byte)maxPlayers, lobbyName = lobbyName ?? "" };
-        for (int i = 0; i < playerCount; i++) r.players.Add(new PhotonPlayer(false, r.nextActor++));
+        for (int i = 0; i < playerCount; i++) r.players.Add(new PhotonPlayer(r.nextActor++));
         r.masterID = 1;
         serverRooms.Add(r);
         if (insideLobby && r.lobbyName == lobby.Name) Callback("OnReceivedRoomListUpdate");
@@ -266,7 +265,7 @@ public static class PhotonNetwork
 
     internal static PhotonPlayer RemoteJoin()
     {
-        var p = new PhotonPlayer(false, room.nextActor++);
+        var p = new PhotonPlayer(room.nextActor++);
         room.players.Add(p);
         Callback("OnPhotonPlayerConnected", p);
         return p;
