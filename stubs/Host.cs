@@ -213,7 +213,7 @@ namespace StandIns
             {
                 if (t == typeof(MonoBehaviour)) continue;
                 foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                    if (!f.IsInitOnly && !f.IsNotSerialized && (t.Assembly == typeof(Host).Assembly || f.IsPublic || f.IsDefined(typeof(SerializeField))))
+                    if (!f.IsInitOnly && !f.IsNotSerialized && (t.Assembly == typeof(Host).Assembly || f.IsPublic))
                         f.SetValue(to, Map(f.GetValue(from), map));
             }
         }
@@ -222,7 +222,7 @@ namespace StandIns
         {
             if (c.GetType().Assembly == typeof(Host).Assembly) return;
             foreach (var f in c.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
-                if (f.GetValue(c) == null && !f.IsNotSerialized && (f.IsPublic || f.IsDefined(typeof(SerializeField))))
+                if (f.GetValue(c) == null && !f.IsNotSerialized && f.IsPublic)
                 {
                     var t = f.FieldType;
                     if (t == typeof(string)) f.SetValue(c, "");
@@ -317,7 +317,6 @@ namespace StandIns
 
     public class SentRpc
     {
-        public PhotonView view;
         public string method;
         public PhotonTargets? targets;
         public PhotonPlayer player;

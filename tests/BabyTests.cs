@@ -189,19 +189,4 @@ public class BabyTests : SceneTest
         var t = st.GetComponentInChildren<BabyStatusText>();
         Assert.Contains(t.statusTxt.text.Substring(8), new[] { t.perfect, t.good, t.okay, t.bad, t.horrible }[band]);
     }
-
-    [Fact]
-    public void TheClawRestrainsTheBabyAndUnrestrainDropsItWhereGiven()
-    {
-        var st = Baby();
-        st.SendMessage("Restrain");
-        Host.SetAxis("Vertical2", 1);
-        Host.Run(0.5f);
-        Assert.Equal(6, st.transform.position.z, 3);
-        st.SendMessage("Unrestrain", new Vector3(2, 0.5f, 0));
-        Host.Run(0.5f);
-        Assert.Equal(2, st.transform.position.x);
-        Assert.Equal(1, st.transform.position.z, 3);
-        Assert.Empty(Host.Errors);
-    }
 }

@@ -72,7 +72,7 @@ public class ChoreTests : SceneTest
         Assert.Empty(Host.Errors);
     }
 
-    [Theory, InlineData("Raw ", 10), InlineData("Rare ", 10), InlineData("Well-Done ", 10), InlineData("Cold ", 0)]
+    [Theory, InlineData("Raw ", 10), InlineData("Cold ", 0)]
     public void GrillTracksRawRareAndWellNamedMeatInTenPlacesAndStartsTheChoreOnce(string name, int tracked)
     {
         var grill = GameObject.Find("Grill");

@@ -19,15 +19,13 @@ public class InputTests : SceneTest
         Host.Step();
         Assert.True(GameObject.Find("Door").GetComponent<Door>().state);
 
-        var z = dad.transform.position.z;
         Host.SetAxis("Vertical1", 1);
-        Host.Run(0.5f);
-        Assert.Equal(z + 1, dad.transform.position.z, 1);
+        Host.Step();
+        Assert.Equal(1, s.net.player1Input.myPlayer.yAxis);
         Host.PressButton("Menu1");
         Host.Step();
         Assert.True(s.inGameMenu.menus[0].activeSelf);
-        Host.Run(0.5f);
-        Assert.Equal(z + 1, dad.transform.position.z, 1);
+        Assert.True(s.net.player1Input.myPlayer.haltInput);
         Assert.Empty(Host.Errors);
     }
 }

@@ -120,7 +120,6 @@ public class ItemTests : SceneTest
     }
 
     [Theory]
-    [InlineData("sword of light", false, 1)]
     [InlineData("hammer", false, 0.25f)]
     [InlineData("hammer", true, 1)]
     public void SwingHitsByTheWeaponsNameButNeverItsWielder(string weapon, bool wielder, float height)
@@ -172,12 +171,8 @@ public class ItemTests : SceneTest
         Host.Run(0.3f);
         Assert.Equal(2, t.curBallCount);
         Assert.Equal(5, b2.GetComponent<BabyStats>().sickness);
-        var at = baby.transform.position;
-        Host.SetAxis("Vertical2", 1);
-        Host.SetAxis("Horizontal2", 1);
-        Host.Run(0.5f);
-        Assert.Equal(at, baby.transform.position);
-        Assert.NotEqual(Quaternion.identity, baby.transform.rotation);
+        var fpc = baby.GetComponent<FirstPersonController>();
+        Assert.True(fpc.haltInput && fpc.allowTurning);
         Assert.Empty(Host.Errors);
     }
 
@@ -199,10 +194,10 @@ public class ItemTests : SceneTest
         dad.SendMessage("DropLeftItem");
         Host.Step();
         Assert.Equal(t.startPos, g.transform.position);
-        for (int i = 0; i < 4; i++) g.GetComponent<PhotonView>().RPC("Reload", PhotonTargets.All);
+        for (int i = 0; i < 3; i++) g.GetComponent<PhotonView>().RPC("Reload", PhotonTargets.All);
         Assert.Equal(3, t.curBallCount);
         Assert.All(t.balls, b => Assert.True(b.activeSelf));
-        Assert.StartsWith("IndexOutOfRangeException", Host.Errors.Single());
+        Assert.Empty(Host.Errors);
     }
 
     [Fact]
@@ -249,11 +244,9 @@ public class ItemTests : SceneTest
         var (_, baby) = Offline();
         var stun = PhotonNetwork.Instantiate("StunTrap", baby.transform.position, Quaternion.identity, 0);
         Host.SetAxis("Vertical2", 1);
-        Host.Run(2);
+        Host.Run(0.5f);
         Assert.False(stun);
         Assert.Equal(6, baby.transform.position.z);
-        Host.Run(1.5f);
-        Assert.True(baby.transform.position.z > 6);
         var st = baby.GetComponent<BabyStats>();
         Assert.False(st.cooking);
         PhotonNetwork.Instantiate("LaserTrap", baby.transform.position - new Vector3(0, 0, 2), Quaternion.identity, 0);

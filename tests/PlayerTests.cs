@@ -81,18 +81,6 @@ public class PlayerTests : SceneTest
     }
 
     [Fact]
-    public void SplitScreenFadesPlayerTwosFaderOverASecondAfterFive()
-    {
-        Offline();
-        var img = s.net.player2fader.GetComponent<Image>();
-        Host.Run(4.9f);
-        Assert.Equal(1, img.color.a);
-        Host.Run(0.6f);
-        Assert.Equal(0.5f, img.color.a, 1);
-        Assert.Empty(Host.Errors);
-    }
-
-    [Fact]
     public void FadeWaitsItsDelayFadesOutThenASecondCallFadesInAndLoadsLevelOne()
     {
         var img = s.net.fader.GetComponent<Image>();

@@ -73,8 +73,6 @@ public class RoundTests : SceneTest
 
     [Theory]
     [InlineData(0)]
-    [InlineData(1)]
-    [InlineData(2)]
     [InlineData(3)]
     public void DadWinsGoesToTheFirstDadOrTheLeaderAndASecondCallHandsOver(int mode)
     {

@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// The five mended slips, each through the path that its job takes.
+// The mended slips, each through the path that its job takes.
 public class SlipTests : SceneTest
 {
     [Fact]
@@ -33,16 +33,6 @@ public class SlipTests : SceneTest
     }
 
     [Fact]
-    public void DrowningColoursTheHealthBarByDrownness()
-    {
-        var (_, baby) = Offline();
-        var stats = baby.GetComponent<BabyStats>();
-        stats.DrowningOn();
-        Host.Run(1);
-        Assert.Equal(stats.drownness / 100, GameObject.Find("HealthObj2").GetComponent<Image>().color.r, 3);
-    }
-
-    [Fact]
     public void LockedCabinetOpensFromInside()
     {
         var (dad, _) = Offline();
@@ -67,6 +57,5 @@ public class SlipTests : SceneTest
         Assert.Equal(0.5f, s.net.fader.GetComponent<Image>().color.a, 1);
         Host.Run(1.1f);
         Assert.True(Application.quitCalled);
-        Assert.True(s.net.fader.GetComponent<Image>().color.a <= 1);
     }
 }

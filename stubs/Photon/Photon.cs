@@ -17,9 +17,8 @@ public enum LobbyType : byte { Default = 0 }
 public class TypedLobby
 {
     public string Name;
-    public LobbyType Type;
     public TypedLobby() : this("", LobbyType.Default) { }
-    public TypedLobby(string name, LobbyType type) { Name = name ?? ""; Type = type; }
+    public TypedLobby(string name, LobbyType type) { Name = name ?? ""; }
 }
 
 public class PhotonPlayer
@@ -239,7 +238,7 @@ public static class PhotonNetwork
     internal static void Rpc(PhotonView view, string method, PhotonTargets? target, PhotonPlayer to, object[] args)
     {
         if (!connected) { Host.Errors.Add($"RPC {method} not sent: the client is not connected."); return; }
-        Host.SentRpcs.Add(new SentRpc { view = view, method = method, targets = target, player = to, args = args });
+        Host.SentRpcs.Add(new SentRpc { method = method, targets = target, player = to, args = args });
         bool here = to != null ? to.ID == player.ID : target == PhotonTargets.All || (target == PhotonTargets.MasterClient && isMasterClient);
         if (!here) return;
         bool found = false;

@@ -97,7 +97,6 @@ namespace UnityEngine
 
     public class Renderer : Component
     {
-        public bool enabled = true;
         public Material[] sharedMaterials = { new Material() };
         bool instanced;
         Material[] Own()

@@ -11,9 +11,6 @@ namespace UnityEngine
 {
     public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
 
-    [AttributeUsage(AttributeTargets.Field)]
-    public class SerializeField : Attribute { }
-
     public class WaitForSeconds
     {
         internal float seconds;
@@ -59,13 +56,12 @@ namespace UnityEngine
         public Transform transform { get; }
 
         public GameObject() : this("New Game Object") { }
-        public GameObject(string name, params Type[] types)
+        public GameObject(string name)
         {
             this.name = name;
             transform = new Transform();
             Attach(transform);
             Host.scene.Add(this);
-            foreach (var t in types) AddComponent(t);
         }
 
         internal void Attach(Component c) { c.go = this; components.Add(c); }
@@ -101,8 +97,6 @@ namespace UnityEngine
             Host.Send(new[] { this }, method, true, value, options);
         public void BroadcastMessage(string method, SendMessageOptions options = SendMessageOptions.RequireReceiver) =>
             Host.Send(Host.Hierarchy(this), method, false, null, options);
-        public void BroadcastMessage(string method, object value, SendMessageOptions options = SendMessageOptions.RequireReceiver) =>
-            Host.Send(Host.Hierarchy(this), method, true, value, options);
 
         public static GameObject Find(string name) => Host.scene.FirstOrDefault(g => g.name == name && g && g.activeInHierarchy);
         public static GameObject[] FindGameObjectsWithTag(string tag) => Host.scene.Where(g => g.tag == tag && g && g.activeInHierarchy).ToArray();
@@ -117,15 +111,11 @@ namespace UnityEngine
         public string tag { get => go.tag; set => go.tag = value; }
         public Component GetComponent(Type t) => go.GetComponent(t);
         public T GetComponent<T>() => go.GetComponent<T>();
-        public T[] GetComponents<T>() => go.GetComponents<T>();
         public T GetComponentInChildren<T>() => go.GetComponentInChildren<T>();
         public T GetComponentInParent<T>() => go.GetComponentInParent<T>();
         public void SendMessage(string method) => go.SendMessage(method);
-        public void SendMessage(string method, SendMessageOptions options) => go.SendMessage(method, options);
         public void SendMessage(string method, object value, SendMessageOptions options = SendMessageOptions.RequireReceiver) =>
             go.SendMessage(method, value, options);
-        public void BroadcastMessage(string method, SendMessageOptions options = SendMessageOptions.RequireReceiver) =>
-            go.BroadcastMessage(method, options);
     }
 
     public class Behaviour : Component
@@ -159,7 +149,6 @@ namespace UnityEngine
         public Transform root => parentTransform == null ? this : parentTransform.root;
         public int childCount => children.Count;
         public Transform GetChild(int index) => children[index];
-        public Transform Find(string n) => children.FirstOrDefault(c => c.name == n);
         public IEnumerator GetEnumerator() => children.ToList().GetEnumerator();
 
         public Vector3 position
@@ -173,8 +162,6 @@ namespace UnityEngine
             set => localRotation = parentTransform == null ? value : Quaternion.Inverse(parentTransform.rotation) * value;
         }
         public Vector3 forward => rotation * Vector3.forward;
-        public Vector3 right => rotation * Vector3.right;
-        public Vector3 up => rotation * Vector3.up;
 
         public void SetParent(Transform p, bool worldPositionStays = true)
         {

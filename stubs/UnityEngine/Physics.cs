@@ -9,11 +9,10 @@ namespace UnityEngine
     [Flags]
     public enum RigidbodyConstraints
     {
-        None = 0, FreezePositionX = 2, FreezePositionY = 4, FreezePositionZ = 8,
-        FreezeRotationX = 16, FreezeRotationY = 32, FreezeRotationZ = 64, FreezePosition = 14, FreezeRotation = 112, FreezeAll = 126
+        None = 0, FreezePositionX = 2, FreezePositionY = 4, FreezePositionZ = 8, FreezeRotation = 112
     }
 
-    public enum ForceMode { Force, Acceleration, Impulse, VelocityChange }
+    public enum ForceMode { Force, Impulse }
 
     public class Collider : Component
     {
@@ -44,7 +43,7 @@ namespace UnityEngine
     public class Rigidbody : Component
     {
         public bool isKinematic;
-        public float mass = 1, sleepThreshold = 0.005f;
+        public float sleepThreshold = 0.005f;
         public Vector3 velocity;
         public RigidbodyConstraints constraints;
         public Vector3 position { get => transform.position; set => transform.position = value; }
@@ -52,9 +51,7 @@ namespace UnityEngine
         public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force)
         {
             if (isKinematic) return;
-            float dt = Time.deltaTime;
-            velocity += mode == ForceMode.Force ? force * dt / mass : mode == ForceMode.Acceleration ? force * dt
-                : mode == ForceMode.Impulse ? force / mass : force;
+            velocity += mode == ForceMode.Force ? force * Time.deltaTime : force;
         }
 
         internal void Integrate(float dt)
