@@ -13,10 +13,12 @@ public class BabyTests : SceneTest
     public void SicknessHeatAndDrownnessGrowWhileTheirCausesLast()
     {
         var st = Baby();
+        var z = st.transform.position.z;
         st.SendMessage("MakeSick", 1f);
         st.LaserCook();
         st.DrowningOn();
         Host.Run(1);
+        Assert.NotEqual(z, st.transform.position.z);
         Assert.Equal(2, st.sickness, 1);
         Assert.Equal(7.5f, st.heat, 1);
         Assert.Equal(6, st.drownness, 1);

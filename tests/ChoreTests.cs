@@ -119,6 +119,12 @@ public class ChoreTests : SceneTest
         var powerUps = dad.GetComponent<DadPowerUps>();
         var pool = GameObject.Find("Pool").GetComponent<PoolChore>();
         Choose();
+        // A baby's Use takes no right-hand item.
+        var baby = PhotonNetwork.Instantiate("babyObj", new Vector3(0, -1.3f, 19), Quaternion.identity, 0);
+        Host.Step();
+        baby.GetComponent<ItemTargeting>().Use();
+        Move(baby, 0, -3);
+        Assert.Equal(2, pool.curPoolObjCount);
         UseAt(dad, "Leaf0", 0, -3, false);
         Assert.Equal(1, pool.curPoolObjCount);
         Assert.Equal(1, powerUps.score);

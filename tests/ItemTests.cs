@@ -8,17 +8,6 @@ using Xunit;
 // Items, weapons, traps and the item spawner, used as the players use them.
 public class ItemTests : SceneTest
 {
-    // Spawns an item in front of a player's eyes and picks it up with its use button (dad 1, baby 2).
-    static GameObject Hold(GameObject p, string item)
-    {
-        var cam = p.transform.GetChild(0);
-        var g = PhotonNetwork.Instantiate(item, cam.position + cam.forward * 1.5f, Quaternion.identity, 0);
-        Host.Step();
-        Host.PressButton(p.name[0] == 'D' ? "Use1" : "Use2");
-        Host.Step();
-        return g;
-    }
-
     // A second baby, three steps in front of the first.
     static GameObject Baby2() => PhotonNetwork.Instantiate("babyObj", new Vector3(0, 0.5f, 9), Quaternion.identity, 0);
 

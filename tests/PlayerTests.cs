@@ -46,12 +46,17 @@ public class PlayerTests : SceneTest
     }
 
     [Theory]
-    [InlineData("Knife01007", true)]
-    [InlineData("hammer01008", false)]
+    [InlineData("Knife", true)]
+    [InlineData("hammer", false)]
     public void KnifeUsedOnTheDadPlaysTheStabOnAllClients(string item, bool stabbed)
     {
         var (dad, baby) = Offline();
-        dad.SendMessage("UseInteract", new[] { item, baby.name });
+        Hold(baby, item);
+        baby.transform.position = dad.transform.position + new Vector3(0, 0, 1.5f);
+        baby.transform.rotation = Quaternion.Euler(0, 180, 0);
+        Host.Step();
+        Host.PressButton("Use2");
+        Host.Step();
         Assert.Equal(PhotonTargets.All, Host.SentRpcs.Single(r => r.method == "RPCUseInteract").targets);
         Assert.Equal(stabbed, dad.GetComponent<AudioSource>().isPlaying);
         Assert.Equal(stabbed ? "You have been stabbed!" : "", GameObject.Find("CenterSmall").GetComponent<Text>().text);

@@ -31,8 +31,10 @@ public class RoundTests : SceneTest
         var pool = GameObject.Find("Pool").GetComponent<PoolChore>();
         Assert.Equal(Array.LastIndexOf(g.choreObjects, pool.gameObject), pool.choreNumber);
         Assert.Equal("Cooking for Baby!", GameObject.Find("CenterSmall").GetComponent<Text>().text);
-        foreach (var i in new[] { 1, 0 }) g.gameObject.SendMessage("ToggleChore", i);
-        Assert.True(g.strikeThrough[1].gameObject.activeSelf);
+        Host.Step();
+        GameObject.Find("Oven").SendMessage("ChoreCompleted", s.net.playerObj);
+        g.gameObject.SendMessage("ToggleChore", 1);
+        Assert.True(g.strikeThrough[0].gameObject.activeSelf && g.strikeThrough[1].gameObject.activeSelf);
         Assert.False(g.CheckChoreCompletion());
         g.gameObject.SendMessage("ToggleChore", 2);
         Assert.True(g.CheckChoreCompletion());

@@ -19,6 +19,17 @@ public abstract class SceneTest
         return (s.net.player1Input.myPlayer.gameObject, s.net.player2Input.myPlayer.gameObject);
     }
 
+    // Spawns an item in front of a player's eyes and picks it up with its use button (dad 1, baby 2).
+    protected static GameObject Hold(GameObject p, string item)
+    {
+        var cam = p.transform.GetChild(0);
+        var g = PhotonNetwork.Instantiate(item, cam.position + cam.forward * 1.5f, Quaternion.identity, 0);
+        Host.Step();
+        Host.PressButton(p.name[0] == 'D' ? "Use1" : "Use2");
+        Host.Step();
+        return g;
+    }
+
     // Connected to the game server and in a room of the given mode, as its master client.
     protected void Online(int mode)
     {

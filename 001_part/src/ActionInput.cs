@@ -24,7 +24,8 @@ public class ActionInput : MonoBehaviour
 		float y = Input.GetAxis("Vertical" + n);
 		bool run = Input.GetButton("Run" + n);
 		bool prone = Input.GetButton("Prone" + n);
-		if (myPlayer)
+		BabyStats stats = myPlayer ? myPlayer.GetComponent<BabyStats>() : null;
+		if (myPlayer && !(stats && stats.cooking))
 		{
 			myPlayer.xAxis = x;
 			myPlayer.yAxis = y;

@@ -38,6 +38,8 @@ public class CookingChore : MonoBehaviour {
 				bigAction.SendMessage("ActionDone","Chore Completed");
 				bigAction.SendMessage("PlaySound",(object)0);
 				GameObject.Find("NetworkManager").GetComponent<PhotonNetworkManager>().playerObj.SendMessage("MasterCook");
+				var slot = System.Array.IndexOf(GameObject.Find("GameStateController").GetComponent<GameStateController>().choreObjects, gameObject);
+				if(slot >= 0) GameObject.Find("GameStateController").SendMessage("ToggleChore", slot);
 				choreCompleted = true;
 			}
 		}

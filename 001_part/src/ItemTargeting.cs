@@ -40,11 +40,13 @@ public class ItemTargeting : MonoBehaviour
 			curTarget.GetComponent<LeftHand>().Interact(transform);
 			curTarget.GetComponent<LeftHand>().Grab();
 		}
-		else if (curTarget && curTarget.GetComponent<iHoldables>())
+		else if (curTarget && curTarget.GetComponent<iHoldables>() && this is DadItemTargeting)
 		{
 			rightItem = curTarget;
 			rightItem.GetComponent<PhotonView>().RPC("Hold", PhotonTargets.All, gameObject.name);
 		}
+		else if (curTarget && curTarget.GetComponent<DadInteract>() && leftItem)
+			curTarget.SendMessage("UseInteract", new[] { leftItem.name, gameObject.name });
 		else if (curTarget)
 			curTarget.SendMessage("Interact", gameObject, SendMessageOptions.DontRequireReceiver);
 	}
