@@ -120,11 +120,13 @@ public class Scene
 
     static void House(Scene s, GameStateController gsc, GameObject sound)
     {
-        // Doors: a two-way door with its lock knob, a one-way door.
+        // Doors: a two-way door and a one-way back door, each with its lock knob.
         var door = Door("Door", 0, 2.5f, 3, false);
         var knob = Go("DoorKnob", Go("DoorHandle", door.transform, 0.4f, 0, -0.55f).transform);
         Box(knob, 0.1f, false).gameObject.AddComponent<TurnLockDoor>();
-        Door("Back Door", 10, 1, 3, true);
+        var backDoor = Door("Back Door", 10, 1, 3, true);
+        var backKnob = Go("BackDoorKnob", Go("BackDoorHandle", backDoor.transform, 0.4f, 0, -0.55f).transform);
+        Box(backKnob, 0.1f, false).gameObject.AddComponent<TurnLockDoor1>();
 
         // The ceiling: a crouching or prone dad stands up only with room below what is above him.
         Box(Go("Ceiling", null, 0, 3.7f, 4), 1, false).size = new Vector3(30, 0.2f, 28);
@@ -231,8 +233,20 @@ public class Scene
         plug.AddComponent<Rigidbody>().isKinematic = true;
         var plugScript = plug.AddComponent<ToasterPlug>();
         plugScript.toaster = toaster;
-        plugScript.prevBone = Go("Cord", null, 6, 1, 8.5f).AddComponent<Rigidbody>();
-        Go("Socket", null, 6, 0.3f, 10);
+        var cord = Go("Cord", null, 6, 1, 8.5f);
+        plugScript.prevBone = cord.AddComponent<Rigidbody>();
+        plugScript.PlugIn(Go("Socket", null, 6, 0.3f, 10).transform);
+        // The cord's next segment springs after the first and never sleeps.
+        var segment = Go("Cord Segment", cord.transform, 0, 0, -0.25f);
+        segment.AddComponent<Rigidbody>();
+        segment.AddComponent<NeverSleep>();
+        segment.AddComponent<RbPusher>();
+
+        // A sliding panel held at its depth in its frame; markers that only the editor shows.
+        var panel = Go("Sliding Panel", Go("Panel Frame", null, -10, 1, 3).transform);
+        panel.AddComponent<Rigidbody>().isKinematic = true;
+        panel.AddComponent<LocalConstraints>();
+        Go("HideObjects").AddComponent<HideObjects>().objsToHide = new[] { Go("Editor Markers") };
 
         // A fireplace's flames: they set a gasoline-soaked baby on fire.
         Box(Go("FireSource", null, -8, 0.5f, -6), 1, true);
@@ -399,12 +413,16 @@ public class Scene
         return m;
     }
 
+    // The main fader starts on and clear; a player's starts off and covering, so its Fade reveals.
     static GameObject Fader(string name, bool on)
     {
         var g = Go(name);
-        g.AddComponent<Image>().enabled = on;
+        var img = g.AddComponent<Image>();
+        img.enabled = on;
+        img.color = new Color(0, 0, 0, on ? 0 : 1);
         var f = g.AddComponent<ImgFade>();
         f.fadeTime = 1;
+        f.fadingOut = !on;
         f.enabled = on;
         return g;
     }

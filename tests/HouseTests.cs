@@ -43,25 +43,28 @@ public class HouseTests : SceneTest
         Assert.Empty(Host.Errors);
     }
 
-    [Fact]
-    public void KnobLocksTheDoorOnceAndUnlocksIt()
+    [Theory]
+    [InlineData("Door", "DoorKnob")]
+    [InlineData("Back Door", "BackDoorKnob")]
+    public void KnobLocksTheDoorOnceAndUnlocksIt(string name, string knob)
     {
-        var d = F<Door>("Door");
-        var k = GameObject.Find("DoorKnob").transform;
+        var d = F<Door>(name);
+        var k = GameObject.Find(knob).transform;
+        var (x, y) = (d.transform.position.x, d.transform.position.y);
         var v = d.GetComponent<PhotonView>();
-        Use(0.4f, 2.5f, 1.5f);
+        Use(x + 0.4f, y, 1.5f);
         Host.Step();
         v.RPC("Locked", PhotonTargets.All);
-        Assert.Equal("Door (Locked)", d.name);
+        Assert.Equal(name + " (Locked)", d.name);
         Assert.Equal("Turn Off", k.tag);
         Assert.Equal(0, Off(k, 0, 90), 0);
-        Use(0, 2.5f, 1.5f);
+        Use(x, y, 1.5f);
         Assert.False(d.state);
         Assert.Equal("This Door is Locked", Said);
-        Use(0.4f, 2.5f, 1.5f);
+        Use(x + 0.4f, y, 1.5f);
         Host.Step();
         v.RPC("Unlocked", PhotonTargets.All);
-        Assert.Equal("Door", d.name);
+        Assert.Equal(name, d.name);
         Assert.Equal("Turn On", k.tag);
         Assert.Equal(0, Off(k, 0), 0);
         Assert.Empty(Host.Errors);
@@ -209,7 +212,6 @@ public class HouseTests : SceneTest
     {
         var plug = F<ToasterPlug>("Toaster Plug");
         var socket = GameObject.Find("Socket").transform;
-        plug.PlugIn(socket);
         Host.Step();
         Assert.Equal(new Vector3(6, 0.371f, 10.15f), plug.transform.position);
         Use(6, 0.371f, 9);

@@ -260,9 +260,11 @@ public class NetworkTests : SceneTest
         Assert.Equal(0.5f, s.gsc.radio.volume);
         var fade = GameObject.Find(fader).GetComponent<ImgFade>();
         Host.Run(4.9f);
-        Assert.False(fade.fadingOut);
-        Host.Run(0.2f);
         Assert.True(fade.fadingOut);
+        Host.Run(1.1f);
+        Assert.False(fade.fadingOut);
+        Assert.Equal(0, fade.GetComponent<Image>().color.a, 1);
+        Assert.Equal(0, s.net.fader.GetComponent<Image>().color.a);
         Assert.Empty(Host.Errors);
     }
 

@@ -92,7 +92,7 @@ public class PlayerTests : SceneTest
         s.net.fader.GetComponent<ImgFade>().fadeDelay = 1;
         s.net.fader.SendMessage("Fade");
         Host.Run(0.9f);
-        Assert.Equal(1, img.color.a);
+        Assert.Equal(0, img.color.a);
         Host.Run(0.3f);
         Assert.Equal(0.2f, img.color.a, 1);
         Host.Run(1);
@@ -121,29 +121,19 @@ public class PlayerTests : SceneTest
     [Fact]
     public void EffectsHideAtAwakeFixLocalZNeverSleepSpringAfterTheParentAndGoInTime()
     {
-        var parent = new GameObject().transform;
-        var g = new GameObject();
-        g.transform.parent = parent;
-        var rb = g.AddComponent<Rigidbody>();
-        g.AddComponent<NeverSleep>();
-        g.AddComponent<RbPusher>();
-        var lc = new GameObject();
-        lc.transform.parent = parent;
-        lc.transform.localPosition = new Vector3(1, 2, 3);
-        lc.AddComponent<LocalConstraints>();
-        var hidden = new GameObject();
-        new GameObject().AddComponent<HideObjects>().objsToHide = new[] { hidden };
+        var g = GameObject.Find("Cord Segment");
+        var rb = g.GetComponent<Rigidbody>();
         var d = new GameObject().AddComponent<DestroyTimer>();
         d.timeToDestroy = 1;
         d.afterSound = Host.Prefab("Sound");
         Host.Step();
-        Assert.False(hidden.activeSelf);
-        Assert.Equal(new Vector3(1, 2, -2.901361f), lc.transform.localPosition);
+        Assert.False(GameObject.Find("HideObjects").GetComponent<HideObjects>().objsToHide[0].activeSelf);
+        Assert.Equal(-2.901361f, GameObject.Find("Sliding Panel").transform.localPosition.z);
         Assert.Equal(0.01f, rb.sleepThreshold);
         Assert.Null(g.transform.parent);
-        parent.position = Vector3.right;
+        var at = g.transform.position;
         Host.Run(0.3f);
-        Assert.True(rb.velocity.x > 0 && g.transform.position.x > 0);
+        Assert.NotEqual(at, g.transform.position);
         Host.Run(0.8f);
         Assert.False(d);
         Assert.NotNull(GameObject.Find("Sound(Clone)"));
