@@ -174,6 +174,10 @@ public class BabyTests : SceneTest
         Assert.Equal("Health: 79.0%", t.healthTxt.text);
         Assert.Equal("Oxygen: 50.7%", t.oxyTxt.text);
         Assert.Equal("Temperature 100.4 F", t.tempTxt.text);
+        // Freezing counts as much as burning.
+        st.heat = -85;
+        Host.Step();
+        Assert.Contains(t.statusTxt.text.Substring(8), t.horrible);
         Assert.Empty(Host.Errors);
     }
 

@@ -143,6 +143,36 @@ public class ChoreTests : SceneTest
     }
 
     [Fact]
+    public void InDadlympicsAPlayerWalkingThroughTheRackCountsNothing()
+    {
+        var dad = Dad(3);
+        dad.transform.position = GameObject.Find("Dish Rack").transform.position;
+        Host.Step();
+        Move(dad, 0, 9);
+        Assert.Equal(0, GameObject.Find("Dish Rack").GetComponent<DishwareCount>().curDishCount);
+        Assert.Empty(Host.Errors);
+    }
+
+    // No one skims them: a leaf drifting out and back leaves the count as it was, and the last
+    // one out completes the chore for no one.
+    [Fact]
+    public void InDadlympicsLeavesDriftingOutCountOutWithNoDoer()
+    {
+        Dad(3);
+        var pool = GameObject.Find("Pool").GetComponent<PoolChore>();
+        var leaf = GameObject.Find("Leaf0").transform;
+        leaf.position += Vector3.up * 3;
+        Host.Step();
+        leaf.position -= Vector3.up * 3;
+        Host.Step();
+        Assert.Equal(2, pool.curPoolObjCount);
+        foreach (var l in new[] { "Leaf0", "Leaf1" }) GameObject.Find(l).transform.position += Vector3.up * 3;
+        Host.Step();
+        Assert.True(pool.isDone);
+        Assert.Empty(Host.Errors);
+    }
+
+    [Fact]
     public void InDadlympicsLeavesPushedOutCreditTheSkimmersHolder()
     {
         var dad = Dad(3);

@@ -83,10 +83,10 @@ public class NetworkTests : SceneTest
     [InlineData("CreateFamilyGatheringGame", "FG_Den", "", 6)]
     [InlineData("CreateTheHungryGame", "THG_Den", "", 6)]
     [InlineData("CreateTheGreatDadlympics", "TGD_Den", "", 6)]
-    [InlineData("CreatePrivateFamilyGatheringGame", "FG_Den", "abcX{9}", 6)]
-    [InlineData("CreatePrivateHungryGame", "THG_Den", "abcX{9}", 6)]
-    [InlineData("CreatePrivateGreatDadlympics", "TGD_Den", "abcX{9}", 6)]
-    [InlineData("CreatePrivateGame", "Den", "abcX{9}", 2)]
+    [InlineData("CreatePrivateFamilyGatheringGame", "FG_Den", "[0-9A-F]{12}", 6)]
+    [InlineData("CreatePrivateHungryGame", "THG_Den", "[0-9A-F]{12}", 6)]
+    [InlineData("CreatePrivateGreatDadlympics", "TGD_Den", "[0-9A-F]{12}", 6)]
+    [InlineData("CreatePrivateGame", "Den", "[0-9A-F]{12}", 2)]
     public void RoomsAreNamedNumberedAndSized(string create, string head, string tail, int size)
     {
         Connect();
@@ -124,8 +124,8 @@ public class NetworkTests : SceneTest
     {
         Connect();
         s.net.ChangeLobby("Private");
-        Host.AddRoom("FG_Den12345678abcXXXXXXXXX", 4, 1, "Private");
-        Host.AddRoom("THG_Den12345678abcXXXXXXXXX", 4, 1, "Private");
+        Host.AddRoom(s.net.PrivateRoomName("FG_Den12345678", "abcXXXXXXXXX"), 4, 1, "Private");
+        Host.AddRoom(s.net.PrivateRoomName("THG_Den12345678", "abcXXXXXXXXX"), 4, 1, "Private");
         s.net.ChangeSearch(search);
         Host.Step();
         var entry = s.net.listObj.transform.GetChild(0).GetComponent<GameJoiner>();
@@ -140,6 +140,24 @@ public class NetworkTests : SceneTest
         Assert.Equal(joined, PhotonNetwork.inRoom);
         Assert.Equal(joined ? "" : "Wrong password!", T("JoinError").text);
         Assert.Empty(Host.Errors);
+    }
+
+    // The room's name, which every lobby client sees, holds no password, long or short.
+    [Theory, InlineData("abc"), InlineData("abcdefghijklmnop")]
+    public void PrivateRoomHidesItsPasswordAndLetsItsHolderIn(string pass)
+    {
+        s.net.curGameMode = 1;
+        Connect();
+        s.net.SetPass(pass);
+        s.net.CreatePrivateFamilyGatheringGame();
+        var name = PhotonNetwork.room.name;
+        Assert.DoesNotContain(pass, name);
+        Host.RemoteJoin();
+        PhotonNetwork.LeaveRoom();
+        s.net.ChangeJoinGameName(name);
+        s.net.SetJoinPass(pass);
+        s.net.JoinPrivateServer();
+        Assert.True(PhotonNetwork.inRoom);
     }
 
     [Theory]
@@ -183,6 +201,12 @@ public class NetworkTests : SceneTest
         Host.Run(3.1f);
         Assert.StartsWith("Dad", s.net.playerObj.name);
         Assert.Contains(Host.SentRpcs, r => r.method == "PlayerSpawnBaby" && r.targets == PhotonTargets.OthersBuffered);
+        // A second rematch in the same room starts as the first did.
+        s.net.Rematch();
+        s.net.SendMessage("RematchReady");
+        Host.Run(1.1f);
+        s.net.SendMessage("RematchAdd");
+        Assert.True(s.menu.menus[3].activeSelf);
         Assert.Empty(Host.Errors);
     }
 
@@ -227,6 +251,7 @@ public class NetworkTests : SceneTest
     [Theory]
     [InlineData(0, "HGSpawn1")]
     [InlineData(1, "HGSpawn2")]
+    [InlineData(2, "HGSpawn1")]
     public void HungryBabySpawnsAtItsPlayersPoint(int others, string spot)
     {
         Connect();

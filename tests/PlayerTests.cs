@@ -17,6 +17,7 @@ public class PlayerTests : SceneTest
         var (dad, _) = Offline();
         new GameObject().AddComponent<BoxCollider>().transform.position = new Vector3(0, aboveY, 0);
         var cc = dad.GetComponent<CharacterController>();
+        var y0 = dad.transform.GetChild(0).localPosition.y;
         Host.SetButton(button, true);
         Host.Step();
         Assert.Equal(camY, dad.transform.GetChild(0).localPosition.y, 3);
@@ -24,6 +25,7 @@ public class PlayerTests : SceneTest
         Host.SetButton(button, false);
         Host.Step();
         Assert.Equal(height, cc.height);
+        Assert.Equal(height == 2.8f ? y0 : camY, dad.transform.GetChild(0).localPosition.y, 3);
         Assert.Empty(Host.Errors);
     }
 
@@ -129,7 +131,7 @@ public class PlayerTests : SceneTest
         Host.Step();
         Assert.False(GameObject.Find("HideObjects").GetComponent<HideObjects>().objsToHide[0].activeSelf);
         Assert.Equal(-2.901361f, GameObject.Find("Sliding Panel").transform.localPosition.z);
-        Assert.Equal(0.01f, rb.sleepThreshold);
+        Assert.Equal(0f, rb.sleepThreshold);
         Assert.Null(g.transform.parent);
         var at = g.transform.position;
         Host.Run(0.3f);

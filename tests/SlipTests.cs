@@ -21,6 +21,18 @@ public class SlipTests : SceneTest
         Assert.True(babies[2].transform.GetChild(2).gameObject.activeSelf);
     }
 
+    [Fact]
+    public void HungryGamesEndSkipsABabyThatLeft()
+    {
+        Online(2);
+        var babies = Enumerable.Range(0, 3).Select(i => PhotonNetwork.Instantiate("babyObj", new Vector3(i * 3, 0.5f, 0), Quaternion.identity, 0)).ToArray();
+        Host.Step();
+        s.gsc.babyObjs[0] = null;
+        babies[1].GetComponent<BabyStats>().dead = babies[2].GetComponent<BabyStats>().dead = true;
+        s.gsc.BabyWins();
+        Assert.Empty(Host.Errors);
+    }
+
     [Theory]
     [InlineData(9.9f, 1)]
     [InlineData(10f, 0)]

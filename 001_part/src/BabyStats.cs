@@ -135,7 +135,7 @@ public class BabyStats : MonoBehaviour
 					healthObj.color = Color.Lerp(healthyCol,dyingCol,Mathf.Abs(heat)/100);
 					healthObj.fillAmount = 1-Mathf.Abs(heat)/100;
 				}
-				bloomEffect.bloomIntensity = Mathf.Clamp(0.25f-(heat/100)*25,-2,0.25f);
+				bloomEffect.bloomIntensity = Mathf.Clamp(0.25f-(Mathf.Abs(heat)/100)*25,-2,0.25f);
 			}
 		}
 		if(netManager.curGameMode == 2)
@@ -223,6 +223,8 @@ public class BabyStats : MonoBehaviour
 			yellSound.pitch = 1.25f;
 			if(PlayerPrefs.GetInt("MuteBabyScreams",0) == 1 && fireStuff.transform.childCount == 9)
 			Destroy(fireStuff.transform.GetChild(8).gameObject);
+			if(tempSiz)
+			Destroy(tempSiz);
 			tempSiz = Instantiate(sizzleSound,transform.position,transform.rotation);
 		}
 	}

@@ -30,8 +30,7 @@ public class CookingArea : MonoBehaviour {
 	
 	void  OnTriggerEnter ( Collider col   ){
 		// Matches by name prefix, which Cookable.ChangeName keeps as "Rare " and "Well-Done ".
-		// Names shorter than 5 characters make Substring throw.
-		if(col.gameObject.name.Substring(0,3) == "Raw" || col.gameObject.name.Substring(0,4) == "Rare" || col.gameObject.name.Substring(0,5) == "Well-"){
+		if(col.gameObject.name.StartsWith("Raw") || col.gameObject.name.StartsWith("Rare") || col.gameObject.name.StartsWith("Well-")){
 			AddMeat(col.gameObject);
 			if(canCook)
 				StartCooking();
@@ -39,7 +38,7 @@ public class CookingArea : MonoBehaviour {
 	}
 	
 	void  OnTriggerExit ( Collider col   ){
-		if(col.gameObject.name.Substring(0,3) == "Raw" || col.gameObject.name.Substring(0,4) == "Rare" || col.gameObject.name.Substring(0,5) == "Well-")
+		if(col.gameObject.name.StartsWith("Raw") || col.gameObject.name.StartsWith("Rare") || col.gameObject.name.StartsWith("Well-"))
 			RemoveMeat(col.gameObject);
 	}
 	

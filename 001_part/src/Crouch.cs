@@ -13,12 +13,12 @@ public class Crouch : MonoBehaviour
 	public CharacterController charCont;
 	public UnityStandardAssets.Characters.FirstPerson.FirstPersonController charContScript;
 	private float camStartY;
-	private float camStartX;
+	private float camStartZ;
 	public bool crouchButton;
 	public bool proneButton;
 	public void  Start (){
 		camStartY = cam.localPosition.y;
-		camStartX = cam.localPosition.x;
+		camStartZ = cam.localPosition.z;
 		charCont = GetComponent<CharacterController>();
 		charContScript = charCont.GetComponent<UnityStandardAssets.Characters.FirstPerson.FirstPersonController>();
 	}
@@ -42,7 +42,7 @@ public class Crouch : MonoBehaviour
 			cam.localPosition = v3;
 			Vector3 v3b;
 			v3b = cam.localPosition;
-			v3b.z = camStartX + proneDis;
+			v3b.z = camStartZ + proneDis;
 			cam.localPosition = v3b;
 			charCont.height = 1f;
 			charCont.center = Vector3.Lerp(charCont.center,new Vector3(0,-0.8f,0.9f),Time.deltaTime*15);
@@ -63,6 +63,7 @@ public class Crouch : MonoBehaviour
 					{
 						charCont.height = 2.8f;
 						charCont.center = new Vector3(0,0.1f,-0.28f);
+						cam.localPosition = new Vector3(cam.localPosition.x,camStartY,camStartZ);
 					}
 					else
 					{
@@ -72,7 +73,7 @@ public class Crouch : MonoBehaviour
 						cam.localPosition = v3;
 						Vector3 v3b;
 						v3b = cam.localPosition;
-						v3b.z = camStartX + proneDis;
+						v3b.z = camStartZ + proneDis;
 						cam.localPosition = v3b;
 					}
 				}
@@ -87,6 +88,7 @@ public class Crouch : MonoBehaviour
 					{
 						charCont.height = 2.8f;
 						charCont.center = new Vector3(0,0.1f,-0.28f);
+						cam.localPosition = new Vector3(cam.localPosition.x,camStartY,camStartZ);
 					}
 					else
 					{

@@ -13,7 +13,7 @@ public class DOFHelper : MonoBehaviour
 		if(cam)
 		{
 			Vector3 n;
-			n = transform.TransformDirection(cam.transform.forward);
+			n = cam.transform.forward;
 			if(Physics.Raycast(cam.transform.position,n,out hit,1000,1<<0 | 1 << 10 | 1 << 11 | 1 << 18 | 1 << 20 | 1 << 24 | 1 << 26))
 			posTarget = hit.point;
 		}

@@ -46,8 +46,10 @@ public class DishTrigger : MonoBehaviour {
 	void  OnTriggerExit ( Collider other   ){
 
 		if(GameObject.Find("NetworkManager").GetComponent<PhotonNetworkManager>().curGameMode == 3){
-			// Assumes every object leaving this trigger in mode 3 has an iHoldables.
-			var dC = other.gameObject.GetComponent<iHoldables>().choreDoer;
+			// An object with no iHoldables (a player) has no doer.
+			var dC = string.Empty;
+			if(other.GetComponent<iHoldables>())
+				dC = other.gameObject.GetComponent<iHoldables>().choreDoer;
 			if(other.gameObject.layer == layerNum || other.gameObject.layer == layerNum2)
 				triggerHolder.SendMessage("SubtractDish");
 			// Leaving the area takes the point back from the player recorded by SetChoreDoer.

@@ -15,7 +15,7 @@ public class GameJoiner : MonoBehaviour
 		nameText.text = input;
 	}
 
-	// A private room's name ends in its 12-character password, which is not shown.
+	// A private room's name ends in 12 characters made from its password, which are not shown.
 	public void SetPrivateName(string input)
 	{
 		roomName = input;

@@ -204,13 +204,16 @@ public class GameStateController : MonoBehaviour
                                     {
                                         for(var x = 0; x < babyObjs.Count; x++)
                                         {
-                                            babyObjs[x].transform.GetChild(0).SendMessage("DeactivateWinCam");
-                                            babyObjs[x].transform.GetChild(0).SendMessage("TurnOffPlayer");
+                                            if(babyObjs[x] != null)
+                                            {
+                                                babyObjs[x].transform.GetChild(0).SendMessage("DeactivateWinCam");
+                                                babyObjs[x].transform.GetChild(0).SendMessage("TurnOffPlayer");
+                                            }
                                         }
 
                                         for(var y = 0; y < babyObjs.Count; y++)
                                         {
-                                            if(!babyObjs[y].GetComponent<BabyStats>().dead)
+                                            if(babyObjs[y] != null && !babyObjs[y].GetComponent<BabyStats>().dead)
                                             {
                                                 babyObjs[y].transform.GetChild(0).SendMessage("ActivateWinCam");
                                                 babyObjs[y].SendMessage("EndGameFlyUp");

@@ -46,6 +46,9 @@ public class ImgFade : MonoBehaviour
                 timer += Time.deltaTime/fadeTime;
                 yield return null;
             }
+            // A later call reversed the fade: only a finished fade quits or loads.
+            if (!fadingOut)
+                yield break;
 
             if (quitOnFade)
             {
@@ -68,6 +71,8 @@ public class ImgFade : MonoBehaviour
                 timer -= Time.deltaTime / fadeTime;
                 yield return null;
             }
+            if (fadingOut)
+                yield break;
 
             if (quitOnFade)
             {

@@ -35,8 +35,9 @@ public class InteractRot : MonoBehaviour {
 				timer += Time.deltaTime; 
 				yield return null;  
 			}
-			// With bounceBack the prop swings straight back shut once fully open.
-			if(bounceBack == true)
+			// With bounceBack the prop swings straight back shut once fully open, unless a later
+			// call already turned it back.
+			if(bounceBack == true && state)
 				Repeat (); 
 		}
 		else

@@ -3,7 +3,7 @@ using UnityEngine;
 public class NeverSleep : MonoBehaviour
 {
 	public virtual void  Start (){
-		// A low threshold means the body sleeps only at near-zero energy.
-		GetComponent<Rigidbody>().sleepThreshold = 0.01f;
+		// With no threshold the body never falls asleep.
+		GetComponent<Rigidbody>().sleepThreshold = 0f;
 	}
 }

@@ -63,7 +63,7 @@ public class PhotonNetworkManager : MonoBehaviour
 		{
 			pass = pass + "X";
 		}
-		string roomName = ( ( "TGD_" + gameName ) + gameNum ) + pass;
+		string roomName = PrivateRoomName ( ( "TGD_" + gameName ) + gameNum , pass );
 		PhotonNetwork.CreateRoom ( roomName , roomOptions , PhotonNetwork.lobby );
 		return;
 	}
@@ -81,7 +81,7 @@ public class PhotonNetworkManager : MonoBehaviour
 		{
 			pass = pass + "X";
 		}
-		string roomName = ( ( "THG_" + gameName ) + gameNum ) + pass;
+		string roomName = PrivateRoomName ( ( "THG_" + gameName ) + gameNum , pass );
 		PhotonNetwork.CreateRoom ( roomName , roomOptions , PhotonNetwork.lobby );
 		return;
 	}
@@ -99,7 +99,7 @@ public class PhotonNetworkManager : MonoBehaviour
 		{
 			pass = pass + "X";
 		}
-		string roomName = ( ( "FG_" + gameName ) + gameNum ) + pass;
+		string roomName = PrivateRoomName ( ( "FG_" + gameName ) + gameNum , pass );
 		PhotonNetwork.CreateRoom ( roomName , roomOptions , PhotonNetwork.lobby );
 		return;
 	}
@@ -129,11 +129,11 @@ public class PhotonNetworkManager : MonoBehaviour
 	public virtual void  ChangeLobbyName ( string input )
 	{
 		lobbyName = input;
-		PlayerPrefs.SetString ( "LobbyName" , lobbyName );
 		if ( lobbyName == string.Empty )
 		{
 			lobbyName = dadNames[UnityEngine.Random.Range(0, dadNames.Length)];
 		}
+		PlayerPrefs.SetString ( "LobbyName" , lobbyName );
 		return;
 	}
 
@@ -322,6 +322,7 @@ public class PhotonNetworkManager : MonoBehaviour
 		rmCount++;
 		if ( rmCount == PhotonNetwork.room.playerCount )
 		{
+			rmCount = 0;
 			menuObj.SendMessage ( "ChangeToMenu" , 3 );
 			yield return new WaitForSeconds ( 2f );
 			fader.SendMessage ( "Fade" );
@@ -592,7 +593,7 @@ public class PhotonNetworkManager : MonoBehaviour
 		{
 			pass = pass + "X";
 		}
-		PhotonNetwork.CreateRoom ( ( gameName + gameNum ) + pass , roomOptions , PhotonNetwork.lobby );
+		PhotonNetwork.CreateRoom ( PrivateRoomName ( gameName + gameNum , pass ) , roomOptions , PhotonNetwork.lobby );
 		return;
 	}
 
@@ -808,9 +809,17 @@ public class PhotonNetworkManager : MonoBehaviour
 		{
 			pass = pass + "X";
 		}
-		print ( joinGameName.Substring ( 0 , joinGameName.Length - 12 ) + pass );
-		PhotonNetwork.JoinRoom ( joinGameName.Substring ( 0 , joinGameName.Length - 12 ) + pass );
+		print ( PrivateRoomName ( joinGameName.Substring ( 0 , joinGameName.Length - 12 ) , pass ) );
+		PhotonNetwork.JoinRoom ( PrivateRoomName ( joinGameName.Substring ( 0 , joinGameName.Length - 12 ) , pass ) );
 		return;
+	}
+
+	// The lobby shows every room's name, so a private room's name ends in 12 characters of a digest
+	// of its name and password, never in the password itself.
+	public virtual string PrivateRoomName ( string roomName , string pass )
+	{
+		byte[] digest = System.Security.Cryptography.SHA256.Create (  ).ComputeHash ( System.Text.Encoding.UTF8.GetBytes ( roomName + pass ) );
+		return roomName + System.BitConverter.ToString ( digest ).Replace ( "-" , "" ).Substring ( 0 , 12 );
 	}
 
 	public virtual void  OnJoinedRoom (  )
@@ -921,7 +930,7 @@ public class PhotonNetworkManager : MonoBehaviour
 		aud.Play (  );
 		menuObj.SendMessage ( "CloseMenu" );
 		GameObject tempObj = null;
-		tempObj = PhotonNetwork.Instantiate ( "babyObj" , hungryGamesSpawnPos[( ( PhotonNetwork.player.ID - 1 ))].position , hungryGamesSpawnPos[( ( PhotonNetwork.player.ID - 1 ))].rotation , 0 );
+		tempObj = PhotonNetwork.Instantiate ( "babyObj" , hungryGamesSpawnPos[( ( PhotonNetwork.player.ID - 1 ) % hungryGamesSpawnPos.Length )].position , hungryGamesSpawnPos[( ( PhotonNetwork.player.ID - 1 ) % hungryGamesSpawnPos.Length )].rotation , 0 );
 		playerObj = tempObj;
 		player1Input.myPlayer = tempObj.GetComponent<UnityStandardAssets.Characters.FirstPerson.FirstPersonController>(  );
 		player1Input.babyItem = tempObj.GetComponent<ItemTargeting>(  );

@@ -72,9 +72,9 @@ public class PoolChore : MonoBehaviour {
 					bigAction.SendMessage("ActionDone", "Chore Completed");
 					bigAction.SendMessage("PlaySound",(object)0);
 					GameObject choreDoerObj = GameObject.Find(choreDoer);
-					// In mode 3 the reward goes only to the client that owns the doer; other modes
-					// reward the local player object.
-					if (choreDoerObj.GetComponent<PhotonView>().owner.ID == PhotonNetwork.player.ID)
+					// In mode 3 the reward goes only to the client that owns the doer, if there is
+					// one; other modes reward the local player object.
+					if (choreDoerObj && choreDoerObj.GetComponent<PhotonView>().owner.ID == PhotonNetwork.player.ID)
 						GameObject.Find(choreDoer).SendMessage("RandomPowerUp");
 				}
 				else

@@ -40,7 +40,7 @@ public class PoolTrigger : MonoBehaviour {
 			if (other.gameObject.GetComponent<iHoldables>().holding == string.Empty)
 			{
 				// If no one holds the object and the skimmer is parented under a player, credit
-				// goes to that root player.
+				// goes to that root player; an object drifting out alone is counted out with no doer.
 				if (GameObject.Find("Pool Skimmer00365").transform.root.gameObject != GameObject.Find("Pool Skimmer00365"))
 				{
 					oldHolder = GameObject.Find("Pool Skimmer00365").transform.root.gameObject.name;
@@ -49,6 +49,11 @@ public class PoolTrigger : MonoBehaviour {
 						GameObject.Find(GameObject.Find("Pool Skimmer00365").transform.root.gameObject.name).GetComponent<DadPowerUps>().ChangeScore(1);
 					other.gameObject.GetComponent<iHoldables>().SetChoreDoer(oldHolder);
 					triggerHolder.SendMessage("SubtractDish", oldHolder);
+				}
+				else
+				{
+					other.gameObject.GetComponent<iHoldables>().SetChoreDoer(string.Empty);
+					triggerHolder.SendMessage("SubtractDish", string.Empty);
 				}
 			}
 			else
