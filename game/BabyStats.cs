@@ -208,8 +208,8 @@ public class BabyStats : MonoBehaviour
 		sickness = 0;
 	}
 	public void  LaserCook (){
-		((PhotonView)(GetComponent(typeof(PhotonView)))).RPC("ToggleGasoline",PhotonTargets.All,true);
-		((PhotonView)(GetComponent(typeof(PhotonView)))).RPC("CookingOn",PhotonTargets.All);
+		GetComponent<PhotonView>().RPC("ToggleGasoline",PhotonTargets.All,true);
+		GetComponent<PhotonView>().RPC("CookingOn",PhotonTargets.All);
 	}
 	//List RPCs down here v
 	[PunRPC]
@@ -336,7 +336,7 @@ public class BabyStats : MonoBehaviour
 	}
 	[PunRPC]
 	public void  PunchBabyRPC ( Vector3 dir  ){
-		((ImpactReceiver)(GetComponent(typeof(ImpactReceiver)))).AddImpact(dir,25f);
+		GetComponent<ImpactReceiver>().AddImpact(dir,25f);
 		sickness += 2.5f;
 	}
 	public void  trapDamage (){

@@ -32,7 +32,7 @@ public class BreakingDad : MonoBehaviour
 				{
 					eatables[i].tag = "DadEat";
 					Fork f;
-					f = eatables[i].GetComponent<Fork>() as Fork;
+					f = eatables[i].GetComponent<Fork>();
 					if(f)
 					Destroy(f);
 				}

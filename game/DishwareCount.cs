@@ -55,7 +55,7 @@ public class DishwareCount : MonoBehaviour {
 		isChore = true;
 	}
 
-	void CheckIfDone ( object choreDoer   ){
+	void CheckIfDone ( string choreDoer   ){
 		if(curDishCount >= totalDishes){
 			if(!isDone){
 				isDone = true;
@@ -64,10 +64,10 @@ public class DishwareCount : MonoBehaviour {
 					if(GameObject.Find("NetworkManager").GetComponent<PhotonNetworkManager>().curGameMode == 3){
 						// In mode 3 the doer name must match a live object; an empty name from
 						// SubtractDish gives no object.
-						var cD  = GameObject.Find((string)choreDoer) ;
+						var cD  = GameObject.Find(choreDoer) ;
 						if(cD.GetComponent<PhotonView>().owner.ID == PhotonNetwork.player.ID){
-							GameObject.Find((string)choreDoer).SendMessage("RandomPowerUp");
-							GameObject.Find((string)choreDoer).SendMessage("DisplayComplete");
+							GameObject.Find(choreDoer).SendMessage("RandomPowerUp");
+							GameObject.Find(choreDoer).SendMessage("DisplayComplete");
 						}
 					}else{
 						bigAction.SendMessage("ActionDone","Chore Completed");

@@ -8,7 +8,7 @@ public class ImpactReceiver : MonoBehaviour {
 	private CharacterController character;
 	 
 	void Start() {
-	    character = (CharacterController)GetComponent(typeof(CharacterController));
+	    character = GetComponent<CharacterController>();
 	}
 	 
 	// call this function to add an impact force:

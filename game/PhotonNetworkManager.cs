@@ -721,7 +721,7 @@ public class PhotonNetworkManager : MonoBehaviour
 			{
 				if ( array[k].playerCount < array[k].maxPlayers )
 				{
-					GameObject gameObject = (GameObject) Instantiate ( gameJoiner );
+					GameObject gameObject = Instantiate ( gameJoiner );
 					gameObject.transform.SetParent ( listObj.transform , false );
 					gameObject.transform.localPosition = new Vector3 ( 0.0f , 0 - i * 75 , 0.0f );
 					gameObject.SendMessage ( "SetName" , array[k].name );
@@ -763,7 +763,7 @@ public class PhotonNetworkManager : MonoBehaviour
 					{
 						if ( array[k].name.Length >= searchInput.Length && array[k].name.Substring ( 0 , searchInput.Length ).ToLower (  ) == searchInput.ToLower (  ) )
 						{
-							GameObject gameObject = (GameObject) Instantiate ( gameJoiner );
+							GameObject gameObject = Instantiate ( gameJoiner );
 							gameObject.transform.SetParent ( listObj.transform , false );
 							gameObject.transform.localPosition = new Vector3 ( 0.0f , 0 - i * 75 , 0.0f );
 							gameObject.SendMessage ( "IsPrivate" );
@@ -777,7 +777,7 @@ public class PhotonNetworkManager : MonoBehaviour
 					}
 					else
 					{
-						GameObject gameObject = (GameObject) Instantiate ( gameJoiner );
+						GameObject gameObject = Instantiate ( gameJoiner );
 						gameObject.transform.SetParent ( listObj.transform , false );
 						gameObject.transform.localPosition = new Vector3 ( 0.0f , 0 - i * 75 , 0.0f );
 						gameObject.SendMessage ( "SetPrivateName" , array[k].name );

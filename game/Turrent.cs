@@ -24,7 +24,7 @@ public class Turrent : MonoBehaviour {
 		netView = GetComponent<PhotonView>();
 		startPos = transform.position;
 		startRot = transform.rotation;
-		rb = (Rigidbody)GetComponent(typeof(Rigidbody));
+		rb = GetComponent<Rigidbody>();
 	}
 	
 	void ButtonDown () {
