@@ -73,22 +73,20 @@ public class BabyRestrainy : MonoBehaviour {
         {
             grabbing = true;
             float timer = 0;
-            Quaternion target;
-            Quaternion target2;
-            target = startLeftRot * Quaternion.Euler(0, 0, 55);
-            target2 = startRightRot * Quaternion.Euler(0, 0, -55);
+            Quaternion leftTarget = startLeftRot * Quaternion.Euler(0, 0, 55);
+            Quaternion rightTarget = startRightRot * Quaternion.Euler(0, 0, -55);
             while (timer < 1)
             {
-                leftClaw.localRotation = Quaternion.Lerp(startLeftRot, target, timer);
-                rightClaw.localRotation = Quaternion.Lerp(startRightRot, target2, timer);
+                leftClaw.localRotation = Quaternion.Lerp(startLeftRot, leftTarget, timer);
+                rightClaw.localRotation = Quaternion.Lerp(startRightRot, rightTarget, timer);
                 // Closes in 0.05 seconds at rate 20, then opens in 0.1 seconds at rate 10.
                 timer += Time.deltaTime * 20;
                 yield return null;
             }
             while (timer > 0)
             {
-                leftClaw.localRotation = Quaternion.Lerp(startLeftRot, target, timer);
-                rightClaw.localRotation = Quaternion.Lerp(startRightRot, target2, timer);
+                leftClaw.localRotation = Quaternion.Lerp(startLeftRot, leftTarget, timer);
+                rightClaw.localRotation = Quaternion.Lerp(startRightRot, rightTarget, timer);
                 timer -= Time.deltaTime * 10;
                 yield return null;
             }
@@ -103,13 +101,11 @@ public class BabyRestrainy : MonoBehaviour {
 		if (!grabbing) {
 			grabbing = true;
 			float timer = 0;
-			Quaternion target;
-			Quaternion target2;
-			target = startLeftRot * Quaternion.Euler (0, 0, 55);
-			target2 = startRightRot * Quaternion.Euler (0, 0, -55);
+			Quaternion leftTarget = startLeftRot * Quaternion.Euler (0, 0, 55);
+			Quaternion rightTarget = startRightRot * Quaternion.Euler (0, 0, -55);
 			while (timer < 1) {
-				leftClaw.localRotation = Quaternion.Lerp (startLeftRot, target, timer);
-				rightClaw.localRotation = Quaternion.Lerp (startRightRot, target2, timer);
+				leftClaw.localRotation = Quaternion.Lerp (startLeftRot, leftTarget, timer);
+				rightClaw.localRotation = Quaternion.Lerp (startRightRot, rightTarget, timer);
 				timer += Time.deltaTime * 20;
 				yield return null;
 			}
@@ -125,17 +121,14 @@ public class BabyRestrainy : MonoBehaviour {
     [PunRPC]
 	public  IEnumerator RPCClawDrop(Vector3 input) 
 	{
-        GameObject tempObj = babyHeld;
 		// The claw only opens and unrestrains if a grab actually closed it.
 		if (grabbing) {
 			float timer = 1; 
-			Quaternion target; 
-			Quaternion target2;
-			target = startLeftRot * Quaternion.Euler (0, 0, 55); 
-			target2 = startRightRot * Quaternion.Euler (0, 0, -55); 
+			Quaternion leftTarget = startLeftRot * Quaternion.Euler (0, 0, 55); 
+			Quaternion rightTarget = startRightRot * Quaternion.Euler (0, 0, -55); 
 			while (timer > 0) {
-				leftClaw.localRotation = Quaternion.Lerp (startLeftRot, target, timer); 
-				rightClaw.localRotation = Quaternion.Lerp (startRightRot, target2, timer); 
+				leftClaw.localRotation = Quaternion.Lerp (startLeftRot, leftTarget, timer); 
+				rightClaw.localRotation = Quaternion.Lerp (startRightRot, rightTarget, timer); 
 				timer -= Time.deltaTime * 20; 
 				yield return null; 
 			}

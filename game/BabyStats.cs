@@ -96,11 +96,8 @@ public class BabyStats : MonoBehaviour
 		}
 		if(hasFloaty&&drowning)
 		{
-			float y;
-			y = 0;
-			Vector3 v3;
-			v3 = transform.position;
-			v3.y = y;
+			Vector3 v3 = transform.position;
+			v3.y = 0;
 			transform.position = v3;
 		}
 		if(sickness > Mathf.Abs(heat) && sickness > drownness)
@@ -185,8 +182,7 @@ public class BabyStats : MonoBehaviour
 		}
 	}
 	public IEnumerator Heal ( float input  ){
-		float timer;
-		timer = 0;
+		float timer = 0;
 		while(timer*5 < input)
 		{
 			sickness -= Time.deltaTime*10;
@@ -197,8 +193,6 @@ public class BabyStats : MonoBehaviour
 		}
 	}
 	public IEnumerator FullHeal (){
-		float timer;
-		timer = 0;
 		while(sickness > 0)
 		{
 			sickness -= Time.deltaTime*25;
@@ -270,8 +264,7 @@ public class BabyStats : MonoBehaviour
 		}
 	}
 	public IEnumerator Shocked (){
-		float timer;
-		timer = 0;
+		float timer = 0;
 		cooking = true;
 		while(timer < 0.5f)
 		{
@@ -282,8 +275,7 @@ public class BabyStats : MonoBehaviour
 	}
 	[PunRPC]
 	public IEnumerator ShockedRPC (){
-		float timer;
-		timer = 0;
+		float timer = 0;
 		cooking = true;
 		while(timer < 0.5f)
 		{

@@ -26,13 +26,11 @@ public class BreakingDad : MonoBehaviour
 				smallAction.SendMessage("ActionDone","Power up earned: " + "Breaking Dad");
 				smallerAction.SendMessage("ActionDone","You can now eat all dangerous objects");
 				bigAction.SendMessage("PlaySound",(object)0);
-				GameObject[] eatables;
-				eatables = GameObject.FindGameObjectsWithTag("Eat");
+				GameObject[] eatables = GameObject.FindGameObjectsWithTag("Eat");
 				for(int i=0; i<eatables.Length; i++)
 				{
 					eatables[i].tag = "DadEat";
-					Fork f;
-					f = eatables[i].GetComponent<Fork>();
+					Fork f = eatables[i].GetComponent<Fork>();
 					if(f)
 					Destroy(f);
 				}

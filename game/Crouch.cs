@@ -27,8 +27,7 @@ public class Crouch : MonoBehaviour
 		GetControls();
 		if(btnDown)
 		{
-			Vector3 v3;
-			v3 = cam.localPosition;
+			Vector3 v3 = cam.localPosition;
 			v3.y = camStartY + crouchHeight;
 			cam.localPosition = v3;
 			charCont.height = 1.4f;
@@ -36,23 +35,17 @@ public class Crouch : MonoBehaviour
 		}
 		else if(btn2Down == true)
 		{
-			Vector3 v3;
-			v3 = cam.localPosition;
+			Vector3 v3 = cam.localPosition;
 			v3.y = camStartY + proneHeight;
+			v3.z = camStartZ + proneDis;
 			cam.localPosition = v3;
-			Vector3 v3b;
-			v3b = cam.localPosition;
-			v3b.z = camStartZ + proneDis;
-			cam.localPosition = v3b;
 			charCont.height = 1f;
 			charCont.center = Vector3.Lerp(charCont.center,new Vector3(0,-0.8f,0.9f),Time.deltaTime*15);
 		}
 		else if(btnDown == false && btn2Down == false)
 		{
 			RaycastHit hit;
-			hit = new RaycastHit();
-			int mask;
-			mask = 1 << 27 | 1 << 29;
+			int mask = 1 << 27 | 1 << 29;
 			if(charCont.height == 1f)
 			{
 				mask = ~ mask;
@@ -67,14 +60,10 @@ public class Crouch : MonoBehaviour
 					}
 					else
 					{
-						Vector3 v3;
-						v3 = cam.localPosition;
+						Vector3 v3 = cam.localPosition;
 						v3.y = camStartY + proneHeight;
+						v3.z = camStartZ + proneDis;
 						cam.localPosition = v3;
-						Vector3 v3b;
-						v3b = cam.localPosition;
-						v3b.z = camStartZ + proneDis;
-						cam.localPosition = v3b;
 					}
 				}
 			}
@@ -92,8 +81,7 @@ public class Crouch : MonoBehaviour
 					}
 					else
 					{
-						Vector3 v3;
-						v3 = cam.localPosition;
+						Vector3 v3 = cam.localPosition;
 						v3.y = camStartY + crouchHeight;
 						cam.localPosition = v3;
 					}
@@ -104,11 +92,8 @@ public class Crouch : MonoBehaviour
 	public void  LateUpdate (){
 		if(btnDown)
 		{
-			float a;
-			a = crouchHeight;
-			Vector3 v3;
-			v3 = crouchBone.localPosition;
-			v3.z = a;
+			Vector3 v3 = crouchBone.localPosition;
+			v3.z = crouchHeight;
 			crouchBone.localPosition = v3;
 		}
 	}
@@ -124,26 +109,18 @@ public class Crouch : MonoBehaviour
 	}
 	public void  OnPhotonSerializeView ( PhotonStream stream , PhotonMessageInfo info  ){
 		//send animation intel to all clients
-		bool  crouchButtonHere;
-		bool  proneButtonHere;
-		crouchButtonHere = false;
-		proneButtonHere = false;
 		GetControls();
 		if(stream.isWriting)
 		{
-			crouchButtonHere = btnDown;
-			proneButtonHere = btn2Down;
+			bool  crouchButtonHere = btnDown;
+			bool  proneButtonHere = btn2Down;
 			stream.Serialize(ref crouchButtonHere);
 			stream.Serialize(ref proneButtonHere);
 		}
 		else
 		{
-			bool  useButtonHere;
-			bool  runButtonHere;
-			useButtonHere = (bool)(stream.ReceiveNext());
-			runButtonHere = (bool)(stream.ReceiveNext());
-			btnDown = useButtonHere;
-			btn2Down = runButtonHere;
+			btnDown = (bool)(stream.ReceiveNext());
+			btn2Down = (bool)(stream.ReceiveNext());
 		}
 	}
 }

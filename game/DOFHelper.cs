@@ -8,13 +8,10 @@ public class DOFHelper : MonoBehaviour
 	}
 	public void  LateUpdate (){
 		RaycastHit hit;
-		hit = new RaycastHit();
 		cam = Camera.main;
 		if(cam)
 		{
-			Vector3 n;
-			n = cam.transform.forward;
-			if(Physics.Raycast(cam.transform.position,n,out hit,1000,1<<0 | 1 << 10 | 1 << 11 | 1 << 18 | 1 << 20 | 1 << 24 | 1 << 26))
+			if(Physics.Raycast(cam.transform.position,cam.transform.forward,out hit,1000,1<<0 | 1 << 10 | 1 << 11 | 1 << 18 | 1 << 20 | 1 << 24 | 1 << 26))
 			posTarget = hit.point;
 		}
 		if(posTarget != null)

@@ -54,21 +54,11 @@ public class DadAnimator : MonoBehaviour
 		}
 		else
 		{
-			float  xAxisHere;
-			float  yAxisHere;
-			bool  useButtonHere;
-			bool  runButtonHere;
-			bool  proneButtonHere;
-			xAxisHere = (float)(stream.ReceiveNext());
-			yAxisHere = (float)(stream.ReceiveNext());
-			useButtonHere = (bool)(stream.ReceiveNext());
-			runButtonHere = (bool)(stream.ReceiveNext());
-			proneButtonHere = (bool)(stream.ReceiveNext());
-			xAxis = xAxisHere;
-			yAxis = yAxisHere;
-			useButton = useButtonHere;
-			runButton = runButtonHere;
-			proneButton = proneButtonHere;
+			xAxis = (float)(stream.ReceiveNext());
+			yAxis = (float)(stream.ReceiveNext());
+			useButton = (bool)(stream.ReceiveNext());
+			runButton = (bool)(stream.ReceiveNext());
+			proneButton = (bool)(stream.ReceiveNext());
 		}
 	}
 }

@@ -22,17 +22,13 @@ public class InsideMicrowave : MonoBehaviour {
 
     public void OnTriggerEnter(Collider other)
     {
-        Microwavable micro;
-        micro = other.gameObject.GetComponent<Microwavable>(); 
-		if(micro != null)
+		if(other.gameObject.GetComponent<Microwavable>() != null)
 			AddTo(other.gameObject); 
     }
 
     public void OnTriggerExit(Collider other)
     {
-        Microwavable micro;
-        micro = other.gameObject.GetComponent<Microwavable>();
-        if (micro != null)
+        if (other.gameObject.GetComponent<Microwavable>() != null)
 			Remove(other.gameObject); 
     }
 

@@ -93,16 +93,8 @@ public class LeftHand : MonoBehaviour
                 if(!isSkimmer)
                 {
                     RaycastHit hit;
-                    hit = new RaycastHit(); 
                     if(Physics.Raycast(lookCam.position,lookCam.forward, out hit, 1000, 85199873))
-                    {
-                        Vector3 relative;
-                        Quaternion rotation; 
-
-                        relative = hit.point - transform.position;
-                        rotation = Quaternion.LookRotation(relative);
-                        transform.rotation = rotation; 
-                    }
+                        transform.rotation = Quaternion.LookRotation(hit.point - transform.position);
                 }
                 if(isSkimmer)
                     transform.rotation = Quaternion.Lerp(transform.rotation, Quaternion.LookRotation(lookCam.forward), 5 * Time.deltaTime); 

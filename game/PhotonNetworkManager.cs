@@ -360,14 +360,13 @@ public class PhotonNetworkManager : MonoBehaviour
 		yield return new WaitForSeconds ( 1f );
 		if ( devCommands )
 		{
-			GameObject tempObj = null;
 			if ( Input.GetKey ( "1" ) && Input.GetKey ( "3" ) && Input.GetKey ( "5" ) )
 			{
 				gameStarted = true;
 				menuObj.SendMessage ( "CloseMenu" );
 				aud.clip = daddySong;
 				aud.Play (  );
-				tempObj = PhotonNetwork.Instantiate ( "dadObj" , dadSpawnPos.position , dadSpawnPos.rotation , 0 );
+				GameObject tempObj = PhotonNetwork.Instantiate ( "dadObj" , dadSpawnPos.position , dadSpawnPos.rotation , 0 );
 				playerObj = tempObj;
 				player1Input.myPlayer = tempObj.GetComponent<UnityStandardAssets.Characters.FirstPerson.FirstPersonController>(  );
 				player1Input.dadItem = tempObj.GetComponent<DadItemTargeting>(  );
@@ -385,7 +384,7 @@ public class PhotonNetworkManager : MonoBehaviour
 				aud.clip = babySong;
 				aud.Play (  );
 				menuObj.SendMessage ( "CloseMenu" );
-				tempObj = PhotonNetwork.Instantiate ( "babyObj" , babySpawnPos.position , babySpawnPos.rotation , 0 );
+				GameObject tempObj = PhotonNetwork.Instantiate ( "babyObj" , babySpawnPos.position , babySpawnPos.rotation , 0 );
 				playerObj = tempObj;
 				player1Input.myPlayer = tempObj.GetComponent<UnityStandardAssets.Characters.FirstPerson.FirstPersonController>(  );
 				player1Input.babyItem = tempObj.GetComponent<ItemTargeting>(  );
@@ -424,10 +423,9 @@ public class PhotonNetworkManager : MonoBehaviour
 		aud.clip = daddySong;
 		aud.Play (  );
 		PhotonNetwork.CreateRoom ( gameName + gameNum , roomOptions , PhotonNetwork.lobby );
-		GameObject p1Obj = null;
 		gameStarted = true;
 		menuObj.SendMessage ( "CloseMenu" );
-		p1Obj = PhotonNetwork.Instantiate ( "dadObj" , dadSpawnPos.position , dadSpawnPos.rotation , 0 );
+		GameObject p1Obj = PhotonNetwork.Instantiate ( "dadObj" , dadSpawnPos.position , dadSpawnPos.rotation , 0 );
 		playerObj = p1Obj;
 		player1Input.myPlayer = p1Obj.GetComponent<UnityStandardAssets.Characters.FirstPerson.FirstPersonController>(  );
 		player1Input.dadItem = p1Obj.GetComponent<DadItemTargeting>(  );
@@ -442,8 +440,7 @@ public class PhotonNetworkManager : MonoBehaviour
 		p1Obj.SendMessage ( "UseSplitUI" , "1" );
 		p1Obj.transform.GetChild ( 0 ).GetComponent<AudioListener>(  ).enabled = true;
 		isDad = true;
-		GameObject p2Obj = null;
-		p2Obj = PhotonNetwork.Instantiate ( "babyObj" , babySpawnPos.position , babySpawnPos.rotation , 0 );
+		GameObject p2Obj = PhotonNetwork.Instantiate ( "babyObj" , babySpawnPos.position , babySpawnPos.rotation , 0 );
 		p2Obj.transform.GetChild ( 0 ).GetComponent<InGameMenuHelper>(  ).DeactivateMenuControl (  );
 		p1Obj.transform.GetChild ( 0 ).GetComponent<InGameMenuHelper>(  ).otherCam = p2Obj.transform.GetChild ( 0 ).gameObject;
 		player2fader.GetComponent<UnityEngine.UI.Image>(  ).enabled = true;
@@ -495,10 +492,9 @@ public class PhotonNetworkManager : MonoBehaviour
 		aud.clip = daddySong;
 		aud.Play (  );
 		PhotonNetwork.CreateRoom ( gameName + gameNum , roomOptions , PhotonNetwork.lobby );
-		GameObject p1Obj = null;
 		gameStarted = true;
 		menuObj.SendMessage ( "CloseMenu" );
-		p1Obj = PhotonNetwork.Instantiate ( "babyObj" , babySpawnPos.position , babySpawnPos.rotation , 0 );
+		GameObject p1Obj = PhotonNetwork.Instantiate ( "babyObj" , babySpawnPos.position , babySpawnPos.rotation , 0 );
 		playerObj = p1Obj;
 		player1fader.GetComponent<UnityEngine.UI.Image>(  ).enabled = true;
 		player1fader.GetComponent<ImgFade>(  ).enabled = true;
@@ -515,8 +511,7 @@ public class PhotonNetworkManager : MonoBehaviour
 		p1Obj.SendMessage ( "UseSplitUI" , "1" );
 		p1Obj.transform.GetChild ( 0 ).GetComponent<AudioListener>(  ).enabled = true;
 		isDad = true;
-		GameObject p2Obj = null;
-		p2Obj = PhotonNetwork.Instantiate ( "dadObj" , dadSpawnPos.position , dadSpawnPos.rotation , 0 );
+		GameObject p2Obj = PhotonNetwork.Instantiate ( "dadObj" , dadSpawnPos.position , dadSpawnPos.rotation , 0 );
 		playerObj = p2Obj;
 		p2Obj.transform.GetChild ( 0 ).GetComponent<InGameMenuHelper>(  ).DeactivateMenuControl (  );
 		p1Obj.transform.GetChild ( 0 ).GetComponent<InGameMenuHelper>(  ).otherCam = p2Obj.transform.GetChild ( 0 ).gameObject;
@@ -716,15 +711,14 @@ public class PhotonNetworkManager : MonoBehaviour
 		int i = 0;
 		if ( roomsList != null )
 		{
-			RoomInfo[] array = roomsList;
-			for(int k = 0; k < array.Length; k++)
+			for(int k = 0; k < roomsList.Length; k++)
 			{
-				if ( array[k].playerCount < array[k].maxPlayers )
+				if ( roomsList[k].playerCount < roomsList[k].maxPlayers )
 				{
 					GameObject gameObject = Instantiate ( gameJoiner );
 					gameObject.transform.SetParent ( listObj.transform , false );
 					gameObject.transform.localPosition = new Vector3 ( 0.0f , 0 - i * 75 , 0.0f );
-					gameObject.SendMessage ( "SetName" , array[k].name );
+					gameObject.SendMessage ( "SetName" , roomsList[k].name );
 					i++;
 				}
 			}
@@ -754,21 +748,20 @@ public class PhotonNetworkManager : MonoBehaviour
 		int i = 0;
 		if ( roomsList != null )
 		{
-			RoomInfo[] array = roomsList;
-			for(int k = 0; k < array.Length; k++)
+			for(int k = 0; k < roomsList.Length; k++)
 			{
-				if ( array[k].playerCount < array[k].maxPlayers )
+				if ( roomsList[k].playerCount < roomsList[k].maxPlayers )
 				{
 					if ( searchInput != string.Empty )
 					{
-						if ( array[k].name.Length >= searchInput.Length && array[k].name.Substring ( 0 , searchInput.Length ).ToLower (  ) == searchInput.ToLower (  ) )
+						if ( roomsList[k].name.Length >= searchInput.Length && roomsList[k].name.Substring ( 0 , searchInput.Length ).ToLower (  ) == searchInput.ToLower (  ) )
 						{
 							GameObject gameObject = Instantiate ( gameJoiner );
 							gameObject.transform.SetParent ( listObj.transform , false );
 							gameObject.transform.localPosition = new Vector3 ( 0.0f , 0 - i * 75 , 0.0f );
 							gameObject.SendMessage ( "IsPrivate" );
-							gameObject.SendMessage ( "SetPrivateName" , array[k].name );
-							if ( array[k].name.Equals ( joinGameName ) )
+							gameObject.SendMessage ( "SetPrivateName" , roomsList[k].name );
+							if ( roomsList[k].name.Equals ( joinGameName ) )
 							{
 								gameObject.SendMessage ( "SetColor" );
 							}
@@ -780,9 +773,9 @@ public class PhotonNetworkManager : MonoBehaviour
 						GameObject gameObject = Instantiate ( gameJoiner );
 						gameObject.transform.SetParent ( listObj.transform , false );
 						gameObject.transform.localPosition = new Vector3 ( 0.0f , 0 - i * 75 , 0.0f );
-						gameObject.SendMessage ( "SetPrivateName" , array[k].name );
+						gameObject.SendMessage ( "SetPrivateName" , roomsList[k].name );
 						gameObject.SendMessage ( "IsPrivate" );
-						if ( array[k].name.Equals ( joinGameName ) )
+						if ( roomsList[k].name.Equals ( joinGameName ) )
 						{
 							gameObject.SendMessage ( "SetColor" );
 						}
@@ -846,8 +839,7 @@ public class PhotonNetworkManager : MonoBehaviour
 		aud.clip = babySong;
 		aud.Play (  );
 		menuObj.SendMessage ( "CloseMenu" );
-		GameObject tempObj = null;
-		tempObj = PhotonNetwork.Instantiate ( "babyObj" , babySpawnPos.position , babySpawnPos.rotation , 0 );
+		GameObject tempObj = PhotonNetwork.Instantiate ( "babyObj" , babySpawnPos.position , babySpawnPos.rotation , 0 );
 		playerObj = tempObj;
 		player1Input.myPlayer = tempObj.GetComponent<UnityStandardAssets.Characters.FirstPerson.FirstPersonController>(  );
 		player1Input.babyItem = tempObj.GetComponent<ItemTargeting>(  );
@@ -870,8 +862,7 @@ public class PhotonNetworkManager : MonoBehaviour
 		aud.clip = daddySong;
 		aud.Play (  );
 		menuObj.SendMessage ( "CloseMenu" );
-		GameObject tempObj = null;
-		tempObj = PhotonNetwork.Instantiate ( "dadObj" , dadSpawnPos.position , dadSpawnPos.rotation , 0 );
+		GameObject tempObj = PhotonNetwork.Instantiate ( "dadObj" , dadSpawnPos.position , dadSpawnPos.rotation , 0 );
 		playerObj = tempObj;
 		player1Input.myPlayer = tempObj.GetComponent<UnityStandardAssets.Characters.FirstPerson.FirstPersonController>(  );
 		player1Input.dadItem = tempObj.GetComponent<DadItemTargeting>(  );
@@ -896,9 +887,8 @@ public class PhotonNetworkManager : MonoBehaviour
 		aud.clip = dadlympicSong;
 		aud.Play (  );
 		menuObj.SendMessage ( "CloseMenu" );
-		GameObject tempObj = null;
 		int i = UnityEngine.Random.Range(0, DadlympicsSpawnPoints.Length);
-		tempObj = PhotonNetwork.Instantiate ( "dadObj" , DadlympicsSpawnPoints[i].position , DadlympicsSpawnPoints[i].rotation , 0 );
+		GameObject tempObj = PhotonNetwork.Instantiate ( "dadObj" , DadlympicsSpawnPoints[i].position , DadlympicsSpawnPoints[i].rotation , 0 );
 		tempObj.GetComponent<PhotonView>(  ).RPC ( "SetName" , PhotonTargets.All , lobbyName );
 		playerObj = tempObj;
 		player1Input.myPlayer = tempObj.GetComponent<UnityStandardAssets.Characters.FirstPerson.FirstPersonController>(  );
@@ -929,8 +919,7 @@ public class PhotonNetworkManager : MonoBehaviour
 		aud.clip = hgSong;
 		aud.Play (  );
 		menuObj.SendMessage ( "CloseMenu" );
-		GameObject tempObj = null;
-		tempObj = PhotonNetwork.Instantiate ( "babyObj" , hungryGamesSpawnPos[( ( PhotonNetwork.player.ID - 1 ) % hungryGamesSpawnPos.Length )].position , hungryGamesSpawnPos[( ( PhotonNetwork.player.ID - 1 ) % hungryGamesSpawnPos.Length )].rotation , 0 );
+		GameObject tempObj = PhotonNetwork.Instantiate ( "babyObj" , hungryGamesSpawnPos[( ( PhotonNetwork.player.ID - 1 ) % hungryGamesSpawnPos.Length )].position , hungryGamesSpawnPos[( ( PhotonNetwork.player.ID - 1 ) % hungryGamesSpawnPos.Length )].rotation , 0 );
 		playerObj = tempObj;
 		player1Input.myPlayer = tempObj.GetComponent<UnityStandardAssets.Characters.FirstPerson.FirstPersonController>(  );
 		player1Input.babyItem = tempObj.GetComponent<ItemTargeting>(  );
@@ -940,8 +929,7 @@ public class PhotonNetworkManager : MonoBehaviour
 		tempObj.transform.GetChild ( 0 ).GetComponent<AudioListener>(  ).enabled = true;
 		Debug.LogError ( "Clocks Started" );
 		Debug.LogError ( ( "IsMasterClient?: " + PhotonNetwork.isMasterClient ) );
-		UnityStandardAssets.Characters.FirstPerson.FirstPersonController tempComp = tempObj.GetComponent<UnityStandardAssets.Characters.FirstPerson.FirstPersonController>(  );
-		tempComp.allowTurning = true;
+		tempObj.GetComponent<UnityStandardAssets.Characters.FirstPerson.FirstPersonController>(  ).allowTurning = true;
 		hgCountdown.SendMessage ( "Countdown" );
 		yield return new WaitForSeconds ( 0.05f );
 		fader.SendMessage ( "Fade" );
