@@ -47,16 +47,16 @@ public class DishTrigger : MonoBehaviour {
 
 		if(GameObject.Find("NetworkManager").GetComponent<PhotonNetworkManager>().curGameMode == 3){
 			// An object with no iHoldables (a player) has no doer.
-			var dC = string.Empty;
+			var doer = string.Empty;
 			if(other.GetComponent<iHoldables>())
-				dC = other.gameObject.GetComponent<iHoldables>().choreDoer;
+				doer = other.gameObject.GetComponent<iHoldables>().choreDoer;
 			if(other.gameObject.layer == layerNum || other.gameObject.layer == layerNum2)
 				triggerHolder.SendMessage("SubtractDish");
 			// Leaving the area takes the point back from the player recorded by SetChoreDoer.
-			if(dC != string.Empty)
-				if(GameObject.Find(dC).GetComponent<PhotonView>().owner.ID == PhotonNetwork.player.ID)
+			if(doer != string.Empty)
+				if(GameObject.Find(doer).GetComponent<PhotonView>().owner.ID == PhotonNetwork.player.ID)
 					if(other.gameObject.layer == layerNum || other.gameObject.layer == layerNum2)
-						GameObject.Find(dC).GetComponent<DadPowerUps>().ChangeScore(-1);
+						GameObject.Find(doer).GetComponent<DadPowerUps>().ChangeScore(-1);
 		}else{
 			if(other.gameObject.layer == layerNum || other.gameObject.layer == layerNum2)
 				triggerHolder.SendMessage("SubtractDish");

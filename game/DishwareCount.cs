@@ -64,8 +64,8 @@ public class DishwareCount : MonoBehaviour {
 					if(GameObject.Find("NetworkManager").GetComponent<PhotonNetworkManager>().curGameMode == 3){
 						// In mode 3 the doer name must match a live object; an empty name from
 						// SubtractDish gives no object.
-						var cD  = GameObject.Find(choreDoer) ;
-						if(cD.GetComponent<PhotonView>().owner.ID == PhotonNetwork.player.ID){
+						var choreDoerObj  = GameObject.Find(choreDoer) ;
+						if(choreDoerObj.GetComponent<PhotonView>().owner.ID == PhotonNetwork.player.ID){
 							GameObject.Find(choreDoer).SendMessage("RandomPowerUp");
 							GameObject.Find(choreDoer).SendMessage("DisplayComplete");
 						}

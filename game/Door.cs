@@ -55,16 +55,16 @@ public class Door : MonoBehaviour {
 			
 			Vector3 loc  = transform.InverseTransformPoint(Camera.main.transform.position);
 			if(PhotonNetwork.offlineMode){
-				Vector3 placeHolder;
-				var tempPos  = GameObject.Find("DadCam").transform.position;
-				var tempPos2  = GameObject.Find("BabyCam").transform.position;
+				Vector3 nearerCamPos;
+				var dadCamPos  = GameObject.Find("DadCam").transform.position;
+				var babyCamPos  = GameObject.Find("BabyCam").transform.position;
 				
-				if(Vector3.Distance(tempPos, transform.position) >= Vector3.Distance(tempPos2, transform.position)){
-					placeHolder = tempPos2;
+				if(Vector3.Distance(dadCamPos, transform.position) >= Vector3.Distance(babyCamPos, transform.position)){
+					nearerCamPos = babyCamPos;
 				} else {
-					placeHolder = tempPos;
+					nearerCamPos = dadCamPos;
 				}
-				loc  = transform.InverseTransformPoint(placeHolder);
+				loc  = transform.InverseTransformPoint(nearerCamPos);
 			}
 			
 			netView.RPC("RPCInteract",PhotonTargets.All,loc);

@@ -292,11 +292,11 @@ public class GameStateController : MonoBehaviour
 
             // The dad camera may already be gone, hence the null check before the targeting
             // lookups.
-            var deathCam = GameObject.Find("DadCam");
-            if (deathCam != null)
+            var dadCam = GameObject.Find("DadCam");
+            if (dadCam != null)
             {
-                print(deathCam.name);
-                print(deathCam.transform.position);
+                print(dadCam.name);
+                print(dadCam.transform.position);
 
                 var d = GameObject.Find("DadCam").transform.parent.gameObject.GetComponent<DadItemTargeting>();
                 // Name prefixes of three letters tell dad and baby objects apart; names shorter

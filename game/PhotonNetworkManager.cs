@@ -366,14 +366,14 @@ public class PhotonNetworkManager : MonoBehaviour
 				menuObj.SendMessage ( "CloseMenu" );
 				aud.clip = daddySong;
 				aud.Play (  );
-				GameObject tempObj = PhotonNetwork.Instantiate ( "dadObj" , dadSpawnPos.position , dadSpawnPos.rotation , 0 );
-				playerObj = tempObj;
-				player1Input.myPlayer = tempObj.GetComponent<UnityStandardAssets.Characters.FirstPerson.FirstPersonController>(  );
-				player1Input.dadItem = tempObj.GetComponent<DadItemTargeting>(  );
-				player1Input.dadCrouch = tempObj.GetComponent<Crouch>(  );
-				player1Input.dadAnim = tempObj.transform.GetChild ( 1 ).GetComponent<DadAnimator>(  );
-				player1Input.igmh = tempObj.transform.GetChild ( 0 ).GetComponent<InGameMenuHelper>(  );
-				tempObj.transform.GetChild ( 0 ).GetComponent<AudioListener>(  ).enabled = true;
+				GameObject newPlayer = PhotonNetwork.Instantiate ( "dadObj" , dadSpawnPos.position , dadSpawnPos.rotation , 0 );
+				playerObj = newPlayer;
+				player1Input.myPlayer = newPlayer.GetComponent<UnityStandardAssets.Characters.FirstPerson.FirstPersonController>(  );
+				player1Input.dadItem = newPlayer.GetComponent<DadItemTargeting>(  );
+				player1Input.dadCrouch = newPlayer.GetComponent<Crouch>(  );
+				player1Input.dadAnim = newPlayer.transform.GetChild ( 1 ).GetComponent<DadAnimator>(  );
+				player1Input.igmh = newPlayer.transform.GetChild ( 0 ).GetComponent<InGameMenuHelper>(  );
+				newPlayer.transform.GetChild ( 0 ).GetComponent<AudioListener>(  ).enabled = true;
 				itemSpawner.SendMessage ( "NetworkSpawnObjects" );
 				isDad = true;
 				yield break;
@@ -384,14 +384,14 @@ public class PhotonNetworkManager : MonoBehaviour
 				aud.clip = babySong;
 				aud.Play (  );
 				menuObj.SendMessage ( "CloseMenu" );
-				GameObject tempObj = PhotonNetwork.Instantiate ( "babyObj" , babySpawnPos.position , babySpawnPos.rotation , 0 );
-				playerObj = tempObj;
-				player1Input.myPlayer = tempObj.GetComponent<UnityStandardAssets.Characters.FirstPerson.FirstPersonController>(  );
-				player1Input.babyItem = tempObj.GetComponent<ItemTargeting>(  );
-				player1Input.babyAnim = tempObj.transform.GetChild ( 1 ).GetComponent<BabyAnimator>(  );
-				player1Input.igmh = tempObj.transform.GetChild ( 0 ).GetComponent<InGameMenuHelper>(  );
-				player1Input.deathCam = tempObj.transform.GetChild ( 2 ).GetComponent<DeathCam>(  );
-				tempObj.transform.GetChild ( 0 ).GetComponent<AudioListener>(  ).enabled = true;
+				GameObject newPlayer = PhotonNetwork.Instantiate ( "babyObj" , babySpawnPos.position , babySpawnPos.rotation , 0 );
+				playerObj = newPlayer;
+				player1Input.myPlayer = newPlayer.GetComponent<UnityStandardAssets.Characters.FirstPerson.FirstPersonController>(  );
+				player1Input.babyItem = newPlayer.GetComponent<ItemTargeting>(  );
+				player1Input.babyAnim = newPlayer.transform.GetChild ( 1 ).GetComponent<BabyAnimator>(  );
+				player1Input.igmh = newPlayer.transform.GetChild ( 0 ).GetComponent<InGameMenuHelper>(  );
+				player1Input.deathCam = newPlayer.transform.GetChild ( 2 ).GetComponent<DeathCam>(  );
+				newPlayer.transform.GetChild ( 0 ).GetComponent<AudioListener>(  ).enabled = true;
 				gameStateController.SendMessage ( "StartClocks" );
 				itemSpawner.SendMessage ( "NetworkSpawnObjects" );
 				yield break;
@@ -715,10 +715,10 @@ public class PhotonNetworkManager : MonoBehaviour
 			{
 				if ( roomsList[k].playerCount < roomsList[k].maxPlayers )
 				{
-					GameObject gameObject = Instantiate ( gameJoiner );
-					gameObject.transform.SetParent ( listObj.transform , false );
-					gameObject.transform.localPosition = new Vector3 ( 0.0f , 0 - i * 75 , 0.0f );
-					gameObject.SendMessage ( "SetName" , roomsList[k].name );
+					GameObject entry = Instantiate ( gameJoiner );
+					entry.transform.SetParent ( listObj.transform , false );
+					entry.transform.localPosition = new Vector3 ( 0.0f , 0 - i * 75 , 0.0f );
+					entry.SendMessage ( "SetName" , roomsList[k].name );
 					i++;
 				}
 			}
@@ -756,28 +756,28 @@ public class PhotonNetworkManager : MonoBehaviour
 					{
 						if ( roomsList[k].name.Length >= searchInput.Length && roomsList[k].name.Substring ( 0 , searchInput.Length ).ToLower (  ) == searchInput.ToLower (  ) )
 						{
-							GameObject gameObject = Instantiate ( gameJoiner );
-							gameObject.transform.SetParent ( listObj.transform , false );
-							gameObject.transform.localPosition = new Vector3 ( 0.0f , 0 - i * 75 , 0.0f );
-							gameObject.SendMessage ( "IsPrivate" );
-							gameObject.SendMessage ( "SetPrivateName" , roomsList[k].name );
+							GameObject entry = Instantiate ( gameJoiner );
+							entry.transform.SetParent ( listObj.transform , false );
+							entry.transform.localPosition = new Vector3 ( 0.0f , 0 - i * 75 , 0.0f );
+							entry.SendMessage ( "IsPrivate" );
+							entry.SendMessage ( "SetPrivateName" , roomsList[k].name );
 							if ( roomsList[k].name.Equals ( joinGameName ) )
 							{
-								gameObject.SendMessage ( "SetColor" );
+								entry.SendMessage ( "SetColor" );
 							}
 							i++;
 						}
 					}
 					else
 					{
-						GameObject gameObject = Instantiate ( gameJoiner );
-						gameObject.transform.SetParent ( listObj.transform , false );
-						gameObject.transform.localPosition = new Vector3 ( 0.0f , 0 - i * 75 , 0.0f );
-						gameObject.SendMessage ( "SetPrivateName" , roomsList[k].name );
-						gameObject.SendMessage ( "IsPrivate" );
+						GameObject entry = Instantiate ( gameJoiner );
+						entry.transform.SetParent ( listObj.transform , false );
+						entry.transform.localPosition = new Vector3 ( 0.0f , 0 - i * 75 , 0.0f );
+						entry.SendMessage ( "SetPrivateName" , roomsList[k].name );
+						entry.SendMessage ( "IsPrivate" );
 						if ( roomsList[k].name.Equals ( joinGameName ) )
 						{
-							gameObject.SendMessage ( "SetColor" );
+							entry.SendMessage ( "SetColor" );
 						}
 						i++;
 					}
@@ -839,14 +839,14 @@ public class PhotonNetworkManager : MonoBehaviour
 		aud.clip = babySong;
 		aud.Play (  );
 		menuObj.SendMessage ( "CloseMenu" );
-		GameObject tempObj = PhotonNetwork.Instantiate ( "babyObj" , babySpawnPos.position , babySpawnPos.rotation , 0 );
-		playerObj = tempObj;
-		player1Input.myPlayer = tempObj.GetComponent<UnityStandardAssets.Characters.FirstPerson.FirstPersonController>(  );
-		player1Input.babyItem = tempObj.GetComponent<ItemTargeting>(  );
-		player1Input.babyAnim = tempObj.transform.GetChild ( 1 ).GetComponent<BabyAnimator>(  );
-		player1Input.igmh = tempObj.transform.GetChild ( 0 ).GetComponent<InGameMenuHelper>(  );
-		player1Input.deathCam = tempObj.transform.GetChild ( 2 ).GetComponent<DeathCam>(  );
-		tempObj.transform.GetChild ( 0 ).GetComponent<AudioListener>(  ).enabled = true;
+		GameObject newPlayer = PhotonNetwork.Instantiate ( "babyObj" , babySpawnPos.position , babySpawnPos.rotation , 0 );
+		playerObj = newPlayer;
+		player1Input.myPlayer = newPlayer.GetComponent<UnityStandardAssets.Characters.FirstPerson.FirstPersonController>(  );
+		player1Input.babyItem = newPlayer.GetComponent<ItemTargeting>(  );
+		player1Input.babyAnim = newPlayer.transform.GetChild ( 1 ).GetComponent<BabyAnimator>(  );
+		player1Input.igmh = newPlayer.transform.GetChild ( 0 ).GetComponent<InGameMenuHelper>(  );
+		player1Input.deathCam = newPlayer.transform.GetChild ( 2 ).GetComponent<DeathCam>(  );
+		newPlayer.transform.GetChild ( 0 ).GetComponent<AudioListener>(  ).enabled = true;
 		gameStateController.SendMessage ( "StartClocks" );
 		Debug.LogError ( "Clocks Started" );
 		Debug.LogError ( ( "IsMasterClient?: " + PhotonNetwork.isMasterClient ) );
@@ -862,14 +862,14 @@ public class PhotonNetworkManager : MonoBehaviour
 		aud.clip = daddySong;
 		aud.Play (  );
 		menuObj.SendMessage ( "CloseMenu" );
-		GameObject tempObj = PhotonNetwork.Instantiate ( "dadObj" , dadSpawnPos.position , dadSpawnPos.rotation , 0 );
-		playerObj = tempObj;
-		player1Input.myPlayer = tempObj.GetComponent<UnityStandardAssets.Characters.FirstPerson.FirstPersonController>(  );
-		player1Input.dadItem = tempObj.GetComponent<DadItemTargeting>(  );
-		player1Input.dadCrouch = tempObj.GetComponent<Crouch>(  );
-		player1Input.dadAnim = tempObj.transform.GetChild ( 1 ).GetComponent<DadAnimator>(  );
-		player1Input.igmh = tempObj.transform.GetChild ( 0 ).GetComponent<InGameMenuHelper>(  );
-		tempObj.transform.GetChild ( 0 ).GetComponent<AudioListener>(  ).enabled = true;
+		GameObject newPlayer = PhotonNetwork.Instantiate ( "dadObj" , dadSpawnPos.position , dadSpawnPos.rotation , 0 );
+		playerObj = newPlayer;
+		player1Input.myPlayer = newPlayer.GetComponent<UnityStandardAssets.Characters.FirstPerson.FirstPersonController>(  );
+		player1Input.dadItem = newPlayer.GetComponent<DadItemTargeting>(  );
+		player1Input.dadCrouch = newPlayer.GetComponent<Crouch>(  );
+		player1Input.dadAnim = newPlayer.transform.GetChild ( 1 ).GetComponent<DadAnimator>(  );
+		player1Input.igmh = newPlayer.transform.GetChild ( 0 ).GetComponent<InGameMenuHelper>(  );
+		newPlayer.transform.GetChild ( 0 ).GetComponent<AudioListener>(  ).enabled = true;
 		itemSpawner.SendMessage ( "NetworkSpawnObjects" );
 		fader.SendMessage ( "Fade" );
 		gameStateController.SendMessage ( "StartClocks" );
@@ -888,15 +888,15 @@ public class PhotonNetworkManager : MonoBehaviour
 		aud.Play (  );
 		menuObj.SendMessage ( "CloseMenu" );
 		int i = UnityEngine.Random.Range(0, DadlympicsSpawnPoints.Length);
-		GameObject tempObj = PhotonNetwork.Instantiate ( "dadObj" , DadlympicsSpawnPoints[i].position , DadlympicsSpawnPoints[i].rotation , 0 );
-		tempObj.GetComponent<PhotonView>(  ).RPC ( "SetName" , PhotonTargets.All , lobbyName );
-		playerObj = tempObj;
-		player1Input.myPlayer = tempObj.GetComponent<UnityStandardAssets.Characters.FirstPerson.FirstPersonController>(  );
-		player1Input.dadItem = tempObj.GetComponent<DadItemTargeting>(  );
-		player1Input.dadCrouch = tempObj.GetComponent<Crouch>(  );
-		player1Input.dadAnim = tempObj.transform.GetChild ( 1 ).GetComponent<DadAnimator>(  );
-		player1Input.igmh = tempObj.transform.GetChild ( 0 ).GetComponent<InGameMenuHelper>(  );
-		tempObj.transform.GetChild ( 0 ).GetComponent<AudioListener>(  ).enabled = true;
+		GameObject newPlayer = PhotonNetwork.Instantiate ( "dadObj" , DadlympicsSpawnPoints[i].position , DadlympicsSpawnPoints[i].rotation , 0 );
+		newPlayer.GetComponent<PhotonView>(  ).RPC ( "SetName" , PhotonTargets.All , lobbyName );
+		playerObj = newPlayer;
+		player1Input.myPlayer = newPlayer.GetComponent<UnityStandardAssets.Characters.FirstPerson.FirstPersonController>(  );
+		player1Input.dadItem = newPlayer.GetComponent<DadItemTargeting>(  );
+		player1Input.dadCrouch = newPlayer.GetComponent<Crouch>(  );
+		player1Input.dadAnim = newPlayer.transform.GetChild ( 1 ).GetComponent<DadAnimator>(  );
+		player1Input.igmh = newPlayer.transform.GetChild ( 0 ).GetComponent<InGameMenuHelper>(  );
+		newPlayer.transform.GetChild ( 0 ).GetComponent<AudioListener>(  ).enabled = true;
 		fader.SendMessage ( "Fade" );
 		if ( PhotonNetwork.isMasterClient )
 		{
@@ -919,17 +919,17 @@ public class PhotonNetworkManager : MonoBehaviour
 		aud.clip = hgSong;
 		aud.Play (  );
 		menuObj.SendMessage ( "CloseMenu" );
-		GameObject tempObj = PhotonNetwork.Instantiate ( "babyObj" , hungryGamesSpawnPos[( ( PhotonNetwork.player.ID - 1 ) % hungryGamesSpawnPos.Length )].position , hungryGamesSpawnPos[( ( PhotonNetwork.player.ID - 1 ) % hungryGamesSpawnPos.Length )].rotation , 0 );
-		playerObj = tempObj;
-		player1Input.myPlayer = tempObj.GetComponent<UnityStandardAssets.Characters.FirstPerson.FirstPersonController>(  );
-		player1Input.babyItem = tempObj.GetComponent<ItemTargeting>(  );
-		player1Input.babyAnim = tempObj.transform.GetChild ( 1 ).GetComponent<BabyAnimator>(  );
-		player1Input.igmh = tempObj.transform.GetChild ( 0 ).GetComponent<InGameMenuHelper>(  );
-		player1Input.deathCam = tempObj.transform.GetChild ( 2 ).GetComponent<DeathCam>(  );
-		tempObj.transform.GetChild ( 0 ).GetComponent<AudioListener>(  ).enabled = true;
+		GameObject newPlayer = PhotonNetwork.Instantiate ( "babyObj" , hungryGamesSpawnPos[( ( PhotonNetwork.player.ID - 1 ) % hungryGamesSpawnPos.Length )].position , hungryGamesSpawnPos[( ( PhotonNetwork.player.ID - 1 ) % hungryGamesSpawnPos.Length )].rotation , 0 );
+		playerObj = newPlayer;
+		player1Input.myPlayer = newPlayer.GetComponent<UnityStandardAssets.Characters.FirstPerson.FirstPersonController>(  );
+		player1Input.babyItem = newPlayer.GetComponent<ItemTargeting>(  );
+		player1Input.babyAnim = newPlayer.transform.GetChild ( 1 ).GetComponent<BabyAnimator>(  );
+		player1Input.igmh = newPlayer.transform.GetChild ( 0 ).GetComponent<InGameMenuHelper>(  );
+		player1Input.deathCam = newPlayer.transform.GetChild ( 2 ).GetComponent<DeathCam>(  );
+		newPlayer.transform.GetChild ( 0 ).GetComponent<AudioListener>(  ).enabled = true;
 		Debug.LogError ( "Clocks Started" );
 		Debug.LogError ( ( "IsMasterClient?: " + PhotonNetwork.isMasterClient ) );
-		tempObj.GetComponent<UnityStandardAssets.Characters.FirstPerson.FirstPersonController>(  ).allowTurning = true;
+		newPlayer.GetComponent<UnityStandardAssets.Characters.FirstPerson.FirstPersonController>(  ).allowTurning = true;
 		hgCountdown.SendMessage ( "Countdown" );
 		yield return new WaitForSeconds ( 0.05f );
 		fader.SendMessage ( "Fade" );
