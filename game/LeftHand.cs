@@ -93,7 +93,7 @@ public class LeftHand : MonoBehaviour
                 if(!isSkimmer)
                 {
                     RaycastHit hit;
-                    if(Physics.Raycast(lookCam.position,lookCam.forward, out hit, 1000, 85199873))
+                    if(Physics.Raycast(lookCam.position,lookCam.forward, out hit, 1000, 1 << 0 | 1 << 10 | 1 << 11 | 1 << 18 | 1 << 20 | 1 << 24 | 1 << 26))
                         transform.rotation = Quaternion.LookRotation(hit.point - transform.position);
                 }
                 if(isSkimmer)
