@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// The menu's buttons and the network's callbacks through PhotonNetworkManager (M1, M3-M12).
+// The menu's buttons and the network's callbacks through PhotonNetworkManager.
 public class NetworkTests : SceneTest
 {
     void Connect() { s.net.ConnectToPhoton(); Host.Step(); }

@@ -4,8 +4,8 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// The mended slips, each through the path that its job takes.
-public class SlipTests : SceneTest
+// Faults that were mended, each tested through the path that the game takes to it.
+public class RegressionTests : SceneTest
 {
     [Fact]
     public void HungryGamesEndTurnsOffEveryOtherBabysWinCamera()
