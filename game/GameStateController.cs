@@ -298,13 +298,13 @@ public class GameStateController : MonoBehaviour
                 print(dadCam.name);
                 print(dadCam.transform.position);
 
-                var d = GameObject.Find("DadCam").transform.parent.gameObject.GetComponent<DadItemTargeting>();
+                var dadTargeting = GameObject.Find("DadCam").transform.parent.gameObject.GetComponent<DadItemTargeting>();
                 // Name prefixes of three letters tell dad and baby objects apart; names shorter
                 // than three characters would make Substring throw.
-                if (d.curTarget && d.curTarget.name.Substring(0, 3) == "Bab" && netManager.playerObj.name.Substring(0, 3) == "Dad")
+                if (dadTargeting.curTarget && dadTargeting.curTarget.name.Substring(0, 3) == "Bab" && netManager.playerObj.name.Substring(0, 3) == "Dad")
                     achievementManager.AddToAchievement(9, 1);
 
-                if (!d.sawBaby && netManager.playerObj.name.Substring(0, 3) == "Bab")
+                if (!dadTargeting.sawBaby && netManager.playerObj.name.Substring(0, 3) == "Bab")
                     achievementManager.AddToAchievement(9, 1);
 
                 if (netManager.playerObj.name.Substring(0, 3) == "Bab")
